@@ -38,7 +38,7 @@ namespace LanraVex.Modules.LanraVexGallery
             SelectVideos = string.Empty;
         }
 
-        private void UploadWistiaVideoThumbnail(WistiaUploadResult theWistiaUploadResult)
+        private void WistiaUpload(WistiaUploadResult theWistiaUploadResult)
         {
             if (this.cbWistiaUploadFilenameAsTitle.Checked)
             {
