@@ -175,8 +175,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblEmbedVideoSourceSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblEmbedVideoSourceSelect.SelectedValue == "YouTube" ||
-                rblEmbedVideoSourceSelect.SelectedValue == "Vimeo")
+            if (rblEmbedVideoSourceSelect.SelectedValue == "Youtube video" ||
+                rblEmbedVideoSourceSelect.SelectedValue == "Vimeo Video")
             {
                 trEnterEmbedCodeRow.Visible = false;
                 trEmbedVideoDimensions.Visible = true;
@@ -217,12 +217,12 @@ namespace LanraVex.Modules.LanraVexGallery
                 divWistiaStandardThumbnail.Style["display"] = "block";
                 divWistiaUploadThumbnail.Style["display"] = "block";
             }
-            else if (rblWistiaVideoThumbnail.SelectedValue == "Upload")
+            else if (rblWistiaVideoThumbnail.SelectedValue == "Standard")
             {
                 divWistiaStandardThumbnail.Style["display"] = "block";
                 divWistiaUploadThumbnail.Style["display"] = "none";
             }
-            else if (rblWistiaVideoThumbnail.SelectedValue == "Standard")
+            else if (rblWistiaVideoThumbnail.SelectedValue == "Upload")
             {
                 divWistiaStandardThumbnail.Style["display"] = "none";
                 divWistiaUploadThumbnail.Style["display"] = "block";

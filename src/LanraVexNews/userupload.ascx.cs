@@ -36,17 +36,17 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblEmbedVideoThumbnail_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblEmbedVideoThumbnail.SelectedValue == "0")
+            if (rblEmbedVideoThumbnail.SelectedValue == "useYoutubeThumb")
             {
                 divEVESelectThumb.Style["display"] = "block";
                 divEVEFileUpload.Style["display"] = "block";
             }
-            else if (rblEmbedVideoThumbnail.SelectedValue == "1")
+            else if (rblEmbedVideoThumbnail.SelectedValue == "useDownloadImage")
             {
                 divEVESelectThumb.Style["display"] = "block";
                 divEVEFileUpload.Style["display"] = "none";
             }
-            else if (rblEmbedVideoThumbnail.SelectedValue == "2")
+            else if (rblEmbedVideoThumbnail.SelectedValue == "useCustomImage")
             {
                 divEVESelectThumb.Style["display"] = "none";
                 divEVEFileUpload.Style["display"] = "block";
@@ -75,12 +75,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblMultiAudioUploadSelectThumbSource_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "1")
+            if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "Uploaded")
             {
                 divMultiAUSelectStantard.Style["display"] = "none";
                 divMultiAUUploadThumb.Style["display"] = "block";
             }
-            if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "0")
+            if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "Standard")
             {
                 divMultiAUSelectStantard.Style["display"] = "block";
                 divMultiAUUploadThumb.Style["display"] = "none";
@@ -301,13 +301,13 @@ namespace LanraVex.Modules.LanraVexGallery
         //**********************************AMAZON****************************************
         protected void rblVideoThumbnailSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblAmazonAudioThumbnailSelect.SelectedValue == "0")
+            if (rblAmazonAudioThumbnailSelect.SelectedValue == "Upload")
             {
                 divAmazonAudioStandardImage.Style["display"] = "none";
                 divAmazonAudioUploadThumb.Style["display"] = "block";
             }
 
-            if (rblAmazonAudioThumbnailSelect.SelectedValue == "1")
+            if (rblAmazonAudioThumbnailSelect.SelectedValue == "Standard")
             {
                 divAmazonAudioStandardImage.Style["display"] = "block";
                 divAmazonAudioUploadThumb.Style["display"] = "none";

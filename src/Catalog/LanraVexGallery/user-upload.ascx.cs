@@ -32,7 +32,7 @@ namespace LanraVex.Modules.LanraVexGallery
     {
         protected void rblMultiVideoThumbnailSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblMultiVideoThumbnailSelect.SelectedValue == "Standard")
+            if (rblMultiVideoThumbnailSelect.SelectedValue == "Select")
             {
                 divMultiVUStandardImage.Style["display"] = "inline";
                 divMultiVUUploadThumb.Style["display"] = "none";
