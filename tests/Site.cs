@@ -126,6 +126,15 @@ namespace LanraVexGallery.Tests
             ReadForm();
         }
 
+        private Page(Page form)
+        {
+            site = form.site;
+            Url = form.Url;
+            Html = form.Html;
+            fields.AddRange(form.fields);
+            files = new Dictionary<string, Tuple<string, byte[]>>(form.files);
+        }
+
         public Uri Url { get; }
 
         public HttpStatusCode Status { get; }
@@ -149,7 +158,7 @@ namespace LanraVexGallery.Tests
                 {
                     continue;
                 }
-                fields.Add(new KeyValuePair<string, string>(name, Attribute(tag, "value") ?? "on"));
+                fields.Add(new KeyValuePair<string, string>(name, Attribute(tag, "value") ?? (type == "checkbox" || type == "radio" ? "on" : "")));
             }
             foreach (Match select in Regex.Matches(Html, "<select[^>]*>(.*?)</select>", RegexOptions.Singleline))
             {
@@ -204,15 +213,16 @@ namespace LanraVexGallery.Tests
             return Regex.Matches(m.Groups[1].Value, "value=\"([^\"]*)\"").Cast<Match>().Select(o => o.Groups[1].Value).ToArray();
         }
 
-        /// <summary>Sets a text box, list or hidden field; null takes it out (an unchecked box).</summary>
+        /// <summary>This form with a text box, list or hidden field set; null takes it out (an unchecked box).</summary>
         public Page Set(string id, string value)
         {
-            fields.RemoveAll(f => f.Key == Name(id));
+            var form = new Page(this);
+            form.fields.RemoveAll(f => f.Key == Name(id));
             if (value != null)
             {
-                fields.Add(new KeyValuePair<string, string>(Name(id), value));
+                form.fields.Add(new KeyValuePair<string, string>(Name(id), value));
             }
-            return this;
+            return form;
         }
 
         public Page Check(string id, bool on = true)
@@ -222,8 +232,9 @@ namespace LanraVexGallery.Tests
 
         public Page Attach(string id, string fileName, byte[] content)
         {
-            files[Name(id)] = Tuple.Create(fileName, content);
-            return this;
+            var form = new Page(this);
+            form.files[Name(id)] = Tuple.Create(fileName, content);
+            return form;
         }
 
         /// <summary>Posts the form back as the control's AutoPostBack would.</summary>

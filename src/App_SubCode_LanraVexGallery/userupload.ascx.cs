@@ -41,7 +41,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     if (rblAmazonAudioThumbnailSelect.SelectedValue == "Standard")
                     {
-                        _ThumbnailFileName = ControlPath + "html5gallery/images/thumbs/" +
+                        _ThumbnailFileName = ControlPath + "siteart/" +
                                              ddlAmazobAudioThumbSelect.SelectedItem.Text;
                     }
 
@@ -59,7 +59,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         else //If no upload use default audio icon image
                         {
-                            _ThumbnailFileName = ControlPath + "html5gallery/images/thumbs/" +
+                            _ThumbnailFileName = ControlPath + "siteart/" +
                                                  ddlAmazobAudioThumbSelect.SelectedItem.Text;
                         }
                     }
@@ -75,18 +75,18 @@ namespace LanraVex.Modules.LanraVexGallery
                         thumbHeight = int.Parse(thumb.ItemArray[4].ToString());
                         thumbnailPath = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory,
                             Server.MapPath(_ThumbnailFileName), thumbId, thumb.ItemArray[2].ToString(), thumbWidth, thumbHeight, "",
-                            Convert.ToInt32(thumb["ThumbnailMode"]), false, 95);
+                            Convert.ToInt32(thumb["PortalId"]), false, 95);
                         if ((bool)thumb.ItemArray[8])
                         {
                             thumbnailPath = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory,
                                 Server.MapPath(_ThumbnailFileName), thumbId, thumb.ItemArray[2].ToString(), thumbWidth, thumbHeight, "",
-                                Convert.ToInt32(thumb["ThumbnailMode"]), false, 95);
+                                Convert.ToInt32(thumb["PortalId"]), false, 95);
                         }
                         if ((bool)thumb.ItemArray[9])
                         {
                             thumbnailPath = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory,
                                 Server.MapPath(_ThumbnailFileName), thumbId, thumb.ItemArray[2].ToString(), thumbWidth, thumbHeight, "",
-                                Convert.ToInt32(thumb["ThumbnailMode"]), false, 95);
+                                Convert.ToInt32(thumb["PortalId"]), false, 95);
                         }
                     }
 
@@ -130,15 +130,14 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                     }
 
-                    var fi = new FileInfo(Server.MapPath(_ThumbnailAddSource));
                     DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value),
                         tbAmazonAudioTitle.Text, tbAmazonAudioDescription.Text, _ThumbnailAddSource, _ThumbnailFileName, "", _ThumbnailAddSource,
                         thumbnailPath, "", fileExtension,
-                        ViewState["AddOrEdit"] as string, "", fi.Length, "");
+                        ViewState["ApproveMedia"] as string, "", 0, "");
 
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
-                    if (ViewState["AddOrEdit"] as string == "Add")
+                    if (ViewState["ApproveMedia"] as string == "True")
                     {
                         lblAmazonAudioUploadMessage.Text = Localization.GetString("UploadSuccessful.Text",
                                                                                   resourcefile);

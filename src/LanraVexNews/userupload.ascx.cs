@@ -116,9 +116,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 int.Parse(hfMainSelectedCategory.Value, NumberStyles.None, CultureInfo.InvariantCulture);
                 int.Parse(lblSelectedDataKey2.Text, NumberStyles.None, CultureInfo.InvariantCulture);
 
-                if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath + "GalleryFiles\\" + hfMainSelectedCategory.Value + "\\" + lblSelectedDataKey2.Text))
+                if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath + "GalleryFiles\\" + hfMainSelectedCategory.Value + "\\" + lblSelectedDataKey2.Text + "\\" + lblSelectedDataKey2.Text))
                 {
-                    Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath + "GalleryFiles\\" + hfMainSelectedCategory.Value + "\\" + lblSelectedDataKey2.Text);
+                    Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath + "GalleryFiles\\" + hfMainSelectedCategory.Value + "\\" + lblSelectedDataKey2.Text + "\\" + lblSelectedDataKey2.Text);
                 }
 
                 //Video Upload
@@ -239,7 +239,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             thumbHoverPreviewPath = thumbHoverPreviewPath.Substring(thumbHoverPreviewPath.LastIndexOf("/") + 1);
                         }
 
-                        int intItemID = DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbFlashTitle.Text, tbFlashDescription.Text, VideoDbPath + "flashWidth=" + tbFlashWidth.Text + "&flashHeight=" + tbFlashHeight.Text, strThumbnailPath, strMediaFlag, "flashWidth=" + tbFlashWidth.Text + "&flashHeight=" + tbFlashHeight.Text, thumbHoverPreviewPath, strFlashThumbnail, strMediaFormat, this.ViewState["displayType"] as string, "", f.Length, "");
+                        int intItemID = DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbFlashTitle.Text, tbFlashDescription.Text, VideoDbPath + "flashWidth=" + tbFlashWidth.Text + "&flashHeight=" + tbFlashHeight.Text, strThumbnailPath, strMediaFlag, "flashWidth=" + tbFlashWidth.Text + "&flashHeight=" + tbFlashHeight.Text, thumbHoverPreviewPath, strFlashThumbnail, strMediaFormat, this.ViewState["ApproveMedia"] as string, "", f.Length, "");
                         
                         //Image Thumbs
                         ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(lblSelectedDataKey2.Text), intItemID, strThumbnailPath, out sizeReadable, out strThumbnailPath, out thumbPreviewPath);
@@ -248,7 +248,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         RefreshCachesAfterUpload();
                         
-                        if (this.ViewState["displayType"] as string == "0")
+                        if (this.ViewState["ApproveMedia"] as string == "True")
                         {
                             lblSingleVideoUploadMessage.Text = Localization.GetString("ImageUploadSuccessMsg.Text", resourcefile);
                             lblSingleVideoUploadMessage.CssClass = "DNNModuleContentSuccessMessage";

@@ -45,6 +45,12 @@ namespace DotNetNuke.Framework
             base.OnInit(e);
         }
 
+        /// <summary>Renders without indentation, so a multi-line text box holds only its text.</summary>
+        protected override HtmlTextWriter CreateHtmlTextWriter(TextWriter tw)
+        {
+            return new HtmlTextWriter(tw, string.Empty);
+        }
+
         /// <summary>As DNN installs modules: when the site's database is new, runs each module's *.SqlDataProvider
         /// script, then the site's own ones in App_Data (its example content).</summary>
         private void InstallWhenNew()

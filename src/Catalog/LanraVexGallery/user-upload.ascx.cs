@@ -144,7 +144,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     string uploadPath = base.ControlPath + "siteart/galleryVidIcon.png";
                     string sfKURL = tbAmazonVideoURL.Text;
                     #region UpdateDefaultThumb
-                    if (rblVideoThumbnailSelect.SelectedValue == "Standard")
+                    if (rblAmazonVideoThumbnailSelect.SelectedValue == "Standard")
                     {
                         uploadPath = base.ControlPath + "siteart/" + ddlAmazobVideoThumbSelect.SelectedItem.Text;
                     }
@@ -191,7 +191,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             newWidth,    //width
                             newHeight,   //height
                             String.Empty, //save as filename 
-                            Convert.ToInt32(dr["dnnFilesID"]), //dotnet nuke file id
+                            Convert.ToInt32(dr["PortalId"]), //dotnet nuke file id
                             false,  //daveAsFile
                             95);   //resize quality (0 worst, 100 best)
 
@@ -205,7 +205,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 newWidth,    //width
                                 newHeight,   //height
                                 String.Empty, //save as filename 
-                                Convert.ToInt32(dr["dnnFilesID"]), //dotnet nuke file id
+                                Convert.ToInt32(dr["PortalId"]), //dotnet nuke file id
                                 false,  //daveAsFile
                                 95);   //resize quality (0 worst, 100 best)
                             #endregion
@@ -220,7 +220,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 newWidth,    //width
                                 newHeight,   //height
                                 String.Empty, //save as filename 
-                                Convert.ToInt32(dr["dnnFilesID"]), //dotnet nuke file id
+                                Convert.ToInt32(dr["PortalId"]), //dotnet nuke file id
                                 false,  //daveAsFile
                                 95);   //resize quality (0 worst, 100 best)
                             #endregion
@@ -271,7 +271,6 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     #endregion
                     #region getFileSize
-                    FileInfo fi = new FileInfo(Server.MapPath(sfKURL));
                     #endregion
                     #region SetData
                     int pid = PortalId;
@@ -284,11 +283,11 @@ namespace LanraVex.Modules.LanraVexGallery
                     #endregion
 
                     #region InsertData
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(pid, ModId, UID, itmID, catID, createTitle, createDescription, sfKURL + "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, uploadPath, videoType, "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, myThumb, HDType, AudioType, this.ViewState["m_FieldType"] as string, "", fi.Length, ""); //add the picture to the database 
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(pid, ModId, UID, itmID, catID, createTitle, createDescription, sfKURL + "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, uploadPath, videoType, "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, myThumb, HDType, AudioType, this.ViewState["ApproveMedia"] as string, "", 0, ""); //add the picture to the database 
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
                     #endregion
                     #region HTML Change Thumbnail Panel
-                    if ((this.ViewState["m_FieldType"] as string) == "multi-image-uploadAVG")
+                    if ((this.ViewState["ApproveMedia"] as string) == "True")
                     {
                         lblAmazonUploadMessage.Text = Localization.GetString("UploadMultiMediaSuccess.Text", resourcefile);
                         lblAmazonUploadMessage.CssClass = "sfSuccessMessage";

@@ -52,7 +52,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     if (rblAudioUploadSelectThumbSource.SelectedValue == "Standard")
                     {
-                        PictureThumbPath = ControlPath + "Images/Thumbnails/" + ddlAUSelectSTandThumb.SelectedValue.ToString();
+                        PictureThumbPath = ControlPath + "PlayButton/" + ddlAUSelectSTandThumb.SelectedValue.ToString();
                     }
 
                     if (rblAudioUploadSelectThumbSource.SelectedValue == "Uploaded")
@@ -80,14 +80,14 @@ namespace LanraVex.Modules.LanraVexGallery
                         var fActive = int.Parse(dataRow.ItemArray[0].ToString());
                         StandardThumbWidthSetting = Int32.Parse(dataRow.ItemArray[3].ToString());
                         StandardThumbHeightSetting = Int32.Parse(dataRow.ItemArray[4].ToString());
-                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), Int32.Parse(dataRow.ItemArray[0].ToString()), dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PercentScaleDown"]), false, 95);
+                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), Int32.Parse(dataRow.ItemArray[0].ToString()), dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         if ((bool)dataRow.ItemArray[8]) //IsCroppedVertical
                         {
-                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PercentScaleDown"]), false, 95);
+                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                         if ((bool)dataRow.ItemArray[9])
                         {
-                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PercentScaleDown"]), false, 95);
+                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                     }
 
@@ -106,31 +106,31 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", " ");
                         }
-                        if (rblAudioUploadTitleOptions.SelectedValue == "---")
+                        if (rblAudioUploadTitleOptions.SelectedValue == "Upper")
                         {
                             tbAudioTitle.Text = tbAudioTitle.Text.ToUpper();
                         }
-                        else if (rblAudioUploadTitleOptions.SelectedValue == "---")
+                        else if (rblAudioUploadTitleOptions.SelectedValue == "Lower")
                         {
                             tbAudioTitle.Text = tbAudioTitle.Text.ToLower();
                         }
-                        else if (rblAudioUploadTitleOptions.SelectedValue == "---")
+                        else if (rblAudioUploadTitleOptions.SelectedValue == "Title")
                         {
                             // Creates a TextInfo based on the "en-US" culture.
                             TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
                             tbAudioTitle.Text = myTI.ToTitleCase(tbAudioTitle.Text);
                         }
-                        else if (rblAudioUploadTitleOptions.SelectedValue == "---")
+                        else if (rblAudioUploadTitleOptions.SelectedValue == "FirstCap")
                         {
                             tbAudioTitle.Text = tbAudioTitle.Text[0].ToString().ToUpper() + tbAudioTitle.Text.Substring(1);
                         }
                     }
                     FileInfo info = new FileInfo(Server.MapPath(msgFilenVonFile));
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbAudioTitle.Text, tbAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", ".mp3", ViewState["wsSecurityModus"] as String, "", info.Length, "");
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbAudioTitle.Text, tbAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", ".mp3", ViewState["ApproveMedia"] as String, "", info.Length, "");
                     DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
 
-                    if (ViewState["wsSecurityModus"] as String == "Public")
+                    if (ViewState["ApproveMedia"] as String == "True")
                     {
                         lblAudioUploadMessage.Text = DotNetNuke.Services.Localization.Localization.GetString("AudioApproveMessage", resourcefile);
                         lblAudioUploadMessage.CssClass = "msgConfirm";
@@ -192,7 +192,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "Standard")
                     {
                         /* MP3 Thumb*/
-                        PictureThumbPath = ControlPath + "Images/Thumbnails/" + ddlMultiAUSelectSTandThumb.SelectedValue.ToString();
+                        PictureThumbPath = ControlPath + "RalbetroIncludes/placeholders/" + ddlMultiAUSelectSTandThumb.SelectedValue.ToString();
                     }
                     if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "Uploaded")
                     {
@@ -217,14 +217,14 @@ namespace LanraVex.Modules.LanraVexGallery
                         var fActive = int.Parse(dataRow.ItemArray[0].ToString());
                         StandardThumbWidthSetting = Int32.Parse(dataRow.ItemArray[3].ToString());
                         StandardThumbHeightSetting = Int32.Parse(dataRow.ItemArray[4].ToString());
-                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), Int32.Parse(dataRow.ItemArray[0].ToString()), dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PercentScaleDown"]), false, 95);
+                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), Int32.Parse(dataRow.ItemArray[0].ToString()), dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         if ((bool)dataRow.ItemArray[8]) //IsCroppedVertical
                         {
-                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PercentScaleDown"]), false, 95);
+                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                         if ((bool)dataRow.ItemArray[9])
                         {
-                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PercentScaleDown"]), false, 95);
+                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                     }
 
@@ -244,21 +244,21 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             tbMultiAudioTitle.Text = tbMultiAudioTitle.Text.Replace("-", " ");
                         }
-                        if (rblMultiAudioUploadTitleOptions.SelectedValue == "---")
+                        if (rblMultiAudioUploadTitleOptions.SelectedValue == "Upper")
                         {
                             tbMultiAudioTitle.Text = tbMultiAudioTitle.Text.ToUpper();
                         }
-                        else if (rblMultiAudioUploadTitleOptions.SelectedValue == "---")
+                        else if (rblMultiAudioUploadTitleOptions.SelectedValue == "Lower")
                         {
                             tbMultiAudioTitle.Text = tbMultiAudioTitle.Text.ToLower();
                         }
-                        else if (rblMultiAudioUploadTitleOptions.SelectedValue == "---")
+                        else if (rblMultiAudioUploadTitleOptions.SelectedValue == "Title")
                         {
                             // Creates a TextInfo based on the "en-US" culture.
                             TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
                             tbMultiAudioTitle.Text = myTI.ToTitleCase(tbMultiAudioTitle.Text);
                         }
-                        else if (rblMultiAudioUploadTitleOptions.SelectedValue == "---")
+                        else if (rblMultiAudioUploadTitleOptions.SelectedValue == "FirstCap")
                         {
                             tbMultiAudioTitle.Text = tbMultiAudioTitle.Text[0].ToString().ToUpper() + tbMultiAudioTitle.Text.Substring(1);
                         }
@@ -267,10 +267,10 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
                     FileInfo info = new FileInfo(Server.MapPath(msgFilenVonFile));
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbMultiAudioTitle.Text, tbMultiAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", "", ViewState["wsSecurityModus"] as String, "", info.Length, "");
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbMultiAudioTitle.Text, tbMultiAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", "", ViewState["ApproveMedia"] as String, "", info.Length, "");
                     DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
-                    if (ViewState["wsSecurityModus"] as String == "Public")
+                    if (ViewState["ApproveMedia"] as String == "True")
                     {
                         lblMultiAudioUploadMessage.Text = DotNetNuke.Services.Localization.Localization.GetString("MultiAudioApproveMessage", resourcefile);
                         lblMultiAudioUploadMessage.CssClass = "msgConfirm";

@@ -45,9 +45,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 return;
             }
             //created directory if not existing
-            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "gallery" + "\\" + this.hfMainSelectedCategory.Value + "\\" + this.lblSelectedDataKey2.Text))
+            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery" + "\\" + this.hfMainSelectedCategory.Value + "\\" + this.lblSelectedDataKey2.Text))
             {
-                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "gallery" + "\\" + this.hfMainSelectedCategory.Value + "\\" + this.lblSelectedDataKey2.Text);
+                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery" + "\\" + this.hfMainSelectedCategory.Value + "\\" + this.lblSelectedDataKey2.Text);
             }
             //
             //upload first the main image
@@ -68,7 +68,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     while(
                         File.Exists(
                             PortalSettings.HomeDirectoryMapPath.ToString()
-                            + "gallery"
+                            + "LanraVexGallery"
                             + "\\" + this.hfMainSelectedCategory.Value
                             + "\\" + this.lblSelectedDataKey2.Text
                             + "\\" + imageFileName))
@@ -85,16 +85,16 @@ namespace LanraVex.Modules.LanraVexGallery
                        fileExtension.ToLower() == ".bmp")//fixed in version 1.0.17 to extract image extension instead of include
                     {
                         fuImageUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString()
-                                            + "gallery" + "\\" + this.hfMainSelectedCategory.Value + "\\"
+                                            + "LanraVexGallery" + "\\" + this.hfMainSelectedCategory.Value + "\\"
                                             + this.lblSelectedDataKey2.Text + "\\"
                                             + imageFileName);
 
                         localImageUploadedPath = PortalSettings.HomeDirectory.ToString()
-                                                + "gallery/" + this.hfMainSelectedCategory.Value + "/"
+                                                + "LanraVexGallery/" + this.hfMainSelectedCategory.Value + "/"
                                                 + this.lblSelectedDataKey2.Text + "/"
                                                 + imageFileName;
                         lblFileName.Text = PortalSettings.HomeDirectory.ToString()
-                                                + "gallery/" + this.hfMainSelectedCategory.Value + "/"
+                                                + "LanraVexGallery/" + this.hfMainSelectedCategory.Value + "/"
                                                 + this.lblSelectedDataKey2.Text + "/"
                                                 + imageFileName;
                         
@@ -156,7 +156,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 System.IO.File.Delete(this.Server.MapPath(lblFileName.Text));
                                 //save the path for the resized one!
                                 lblFileName.Text = PortalSettings.HomeDirectory.ToString()
-                                                        + "gallery/" + this.hfMainSelectedCategory.Value + "/"
+                                                        + "LanraVexGallery/" + this.hfMainSelectedCategory.Value + "/"
                                                         + this.lblSelectedDataKey2.Text + "/"
                                                         + imageFileName.Insert(imageFileName.LastIndexOf('.'), "_EG_Resize");
                             }
@@ -200,7 +200,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblSingleImageUploadFilenameTitleOptions.SelectedValue == "bySentencePlusCapitals")
                             {
-                                var textInfo = new System.Globalization.CultureInfo("en-UK", false).TextInfo;
+                                var textInfo = new System.Globalization.CultureInfo("en-GB", false).TextInfo;
                                 tbImageTitle.Text = textInfo.ToTitleCase(tbImageTitle.Text);
                             }
                             else if (rblSingleImageUploadFilenameTitleOptions.SelectedValue == "OnlyFisrtLetterCap")
@@ -231,7 +231,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         this.tbImageTitle.Text, this.tbImageDescription.Text,
                                         this.lblFileName.Text, localImageUploadedPath,
                                         "SingleUpload", sTitleFourLastLocals, sTitleThreeFirstServer,
-                                        "", fileExtension, this.tbSIImageUrl.Text, ViewState["UploadStatus"] as string,
+                                        "", fileExtension, this.tbSIImageUrl.Text, ViewState["ApproveMedia"] as string,
                                         sTitleThreeFirstLocals, "", null,
                                         imageFileInfo.Length,
                                         imageExifMetadata, imageLatitudeLongitude, imageLatitudeLongitudeRef, "");
@@ -259,7 +259,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         this.tbImageTitle.Text = "";
                         this.tbImageDescription.Text = "";
-                        if (ViewState["UploadStatus"] as string == "True")
+                        if (ViewState["ApproveMedia"] as string == "True")
                         {
 
                             lblSingleImageUploadMessage.Text = DotNetNuke.Services.Localization.Localization.GetString(

@@ -52,7 +52,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         //code for selecting Thumb Image              
                         if (this.ddlVUEVSelectThumbnail.SelectedIndex != -1)
                         {
-                            thumbpath = this.ControlPath + "LanraVexGallery_Files/" + this.ddlVUEVSelectThumbnail.SelectedItem.Text;
+                            thumbpath = this.ControlPath + "RalbetroIncludes/placeholders/" + this.ddlVUEVSelectThumbnail.SelectedItem.Text;
                         }
 
                         if (rblEmbedVideoSourceSelect.SelectedValue == "Youtube video")
@@ -62,7 +62,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 string VideoEmbedID = "";
                                 if (tbEmbedVideoURL.Text.Contains("youtu.be"))
                                 {
-                                    VideoEmbedID = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("youtu.be") + 2);
+                                    VideoEmbedID = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("youtu.be") + 9);
                                     if (VideoEmbedID.Contains("?"))
                                     {
                                         VideoEmbedID = VideoEmbedID.Substring(0, VideoEmbedID.IndexOf("?"));
@@ -70,7 +70,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                                 else if (tbEmbedVideoURL.Text.Contains("youtube.com"))
                                 {
-                                    VideoEmbedID = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("youtube.com") + 9);
+                                    VideoEmbedID = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("youtube.com") + 20);
                                     if (VideoEmbedID.Contains("?"))
                                     {
                                         VideoEmbedID = VideoEmbedID.Substring(0, VideoEmbedID.IndexOf("?"));
@@ -109,7 +109,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     WebClient wc = new WebClient();
                                     videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                    string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                    string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                     string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -161,7 +161,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         {
                                             WebClient wc = new WebClient();
                                             videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                            string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                            string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                             string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                             thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                             wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -197,7 +197,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         {
                                             WebClient wc = new WebClient();
                                             videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                            string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                            string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                             string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                             thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                             wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -241,7 +241,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     WebClient wc = new WebClient();
                                     videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                    string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                    string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                     string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -310,7 +310,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     WebClient wc = new WebClient();
                                     videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                    string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                    string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                     string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -362,7 +362,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     WebClient wc = new WebClient();
                                     videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                    string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                    string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                     string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -400,7 +400,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 WebClient wc = new WebClient();
                                 videoTitle = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
-                                string MediaPathAdd = this.ControlPath + "LanraVexGallery_Files/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
+                                string MediaPathAdd = this.ControlPath + "RalbetroIncludes/placeholders/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
                                 string GalleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                 thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                 wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
@@ -536,12 +536,12 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
 
                         //Insert Embed Video 
-                        DataAcess.InsertEmbed(this.PortalId, this.ModuleId, this.UserId, int.Parse(this.lblSelectedDataKey2.Text), int.Parse(this.hfMainSelectedCategory.Value), this.tbFlashEmbedTitle.Text, this.tbFlashEmbedDescription.Text, videoEmbedCodeText, thumbpath, "0", tbEmbedVideoURL.Text, videoTitle, vecVideoEmbedType, this.ViewState["Selection"] as string, "");
+                        DataAcess.InsertEmbed(this.PortalId, this.ModuleId, this.UserId, int.Parse(this.lblSelectedDataKey2.Text), int.Parse(this.hfMainSelectedCategory.Value), this.tbFlashEmbedTitle.Text, this.tbFlashEmbedDescription.Text, videoEmbedCodeText, thumbpath, "0", tbEmbedVideoURL.Text, videoTitle, vecVideoEmbedType, this.ViewState["ApproveMedia"] as string, "");
                        
                         // Update Gallery Modified Date
                         DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
-                        if ((this.ViewState["Selection"] as string) == "False")
+                        if ((this.ViewState["ApproveMedia"] as string) == "False")
                         {
                             lblEVUploadMessage.Text = Localization.GetString("EmbedAdd", this.resourcefile);
                         }
