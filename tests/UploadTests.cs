@@ -213,6 +213,10 @@ namespace LanraVexGallery.Tests
         [Fact]
         public void AnAudioFileIsStoredWithItsTitleOptionsAndThumbnail()
         {
+            if (Directory.Exists(site.Home + "LanraVexGallery/1/5"))
+            {
+                Directory.Delete(site.Home + "LanraVexGallery/1/5", true);
+            }
             Page audio = site.Open("/Default.aspx?CatID=5").Click("lbAudioUpload").Change("rblAudioUploadSelectType", "Single");
             Page done = audio.Change("cbAudioUploadFilenameAsTitle", "on").Check("cbAudioUploadRemoveExtenzion").Check("cbAudioUploadTitleReplaceUnderscore")
                 .Set("rblAudioUploadTitleOptions", "Upper").Attach("fuAudio", "rain_fall.mp3", Media).Click("btnUploadAudio");

@@ -50,6 +50,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 string fileExtension = Path.GetExtension(fuAudio.FileName);
                 if (fileExtension.ToLower() == ".mp3")
                 {
+                    System.IO.Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
                     if (rblAudioUploadSelectThumbSource.SelectedValue == "Standard")
                     {
                         PictureThumbPath = ControlPath + "PlayButton/" + ddlAUSelectSTandThumb.SelectedValue.ToString();
