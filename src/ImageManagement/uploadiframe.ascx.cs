@@ -28,9 +28,9 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void MultiImageUpload(object sender, EventArgs e)
         {
             string imageurl;
-            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + "LanraVexGallery" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text))
+            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text))
             {
-                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + "LanraVexGallery" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
+                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
             }
 
             DirectoryInfo dif = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + @"LanraVexGallery/TempDir/");
@@ -45,14 +45,14 @@ namespace LanraVex.Modules.LanraVexGallery
                 string filext = Path.GetExtension(filename);
                 if ((filext.ToLower() == ".jpg") || (filext.ToLower() == ".jpeg") || (filext.ToLower() == ".png") || (filext.ToLower() == ".gif") || (filext.ToLower() == ".bmp"))
                 {
-                    if (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"/LanraVexGallery" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename))
+                    if (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"/LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename))
                     {
-                        File.Delete(PortalSettings.HomeDirectoryMapPath.ToString() + @"/LanraVexGallery" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename);
+                        File.Delete(PortalSettings.HomeDirectoryMapPath.ToString() + @"/LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename);
                     }
 
-                    File.Copy(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + @"LanraVexGallery/TempDir/" + f.Name, PortalSettings.HomeDirectoryMapPath.ToString() + @"/LanraVexGallery" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename);
-                    imageurl = PortalSettings.HomeDirectory.ToString() + @"/LanraVexGallery" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename;
-                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"/LanraVexGallery" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename;
+                    File.Copy(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + @"LanraVexGallery/TempDir/" + f.Name, PortalSettings.HomeDirectoryMapPath.ToString() + @"/LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename);
+                    imageurl = PortalSettings.HomeDirectory.ToString() + @"/LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename;
+                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"/LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename;
 
                     imageurl = ImageCreation.GenerateMainThumb(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), filename, Convert.ToUInt16(hfMainSelectedCategory.Value), int.Parse(lblSelectedDataKey2.Text), ThumbWidth, ThumbHeight);
 
@@ -62,7 +62,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (imgUrl != "-1")
                         {
                             File.Delete(Server.MapPath(lblFileName.Text));
-                            lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"/LanraVexGallery" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename.Insert(filename.LastIndexOf('.'), "_resized");
+                            lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"/LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + lblSelectedDataKey2.Text + @"/" + filename.Insert(filename.LastIndexOf('.'), "_resized");
                         }
                     }
 
@@ -140,7 +140,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     FileInfo imageFile = new FileInfo(Server.MapPath(lblFileName.Text));
                     long filesize = imageFile.Length;
 
-                    int imageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiImageTitle.Text, tbMultiImageDescription.Text, lblFileName.Text, imageurl, "Image", imageThumbUrl, popupthumbUrl, "", filext, tbMIImageUrl.Text, this.ViewState["UploadType"] as string, thumbUrl, "", null, filesize, "", 0, 0, "");
+                    int imageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiImageTitle.Text, tbMultiImageDescription.Text, lblFileName.Text, imageurl, "Image", imageThumbUrl, popupthumbUrl, "", filext, tbMIImageUrl.Text, this.ViewState["ApproveMedia"] as string, thumbUrl, "", null, filesize, "", 0, 0, "");
 
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
@@ -148,7 +148,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     tbImageTitle.Text = "";
                     tbImageDescription.Text = "";
                     fileuploaded++;
-                    if ((string)this.ViewState["UploadType"] == "select")
+                    if ((string)this.ViewState["ApproveMedia"] == "True")
                     {
                         lblMultiImageUploadMessage.Text = Localization.GetString("FileUploaded.Text", this.resourcefile);
                         lblMultiImageUploadMessage.CssClass = "DNNModuleContentSuccess";

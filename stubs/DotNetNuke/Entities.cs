@@ -39,6 +39,7 @@ namespace DotNetNuke.Entities.Modules
 
 namespace DotNetNuke.Entities.Portals
 {
+    using System.Configuration;
     using System.Web.Hosting;
     using DotNetNuke.Entities.Tabs;
 
@@ -66,6 +67,24 @@ namespace DotNetNuke.Entities.Portals
         public string AdministratorRoleName { get; set; }
 
         public TabInfo ActiveTab { get; set; }
+
+        /// <summary>The portal of this request: the one named in web.config.</summary>
+        public static PortalSettings Current
+        {
+            get
+            {
+                var settings = ConfigurationManager.AppSettings;
+                var portal = new PortalController().GetPortal(int.Parse(settings["PortalId"]));
+                return new PortalSettings
+                {
+                    PortalId = portal.PortalID,
+                    HomeDirectory = HostingEnvironment.ApplicationVirtualPath.TrimEnd('/') + "/" + portal.HomeDirectory + "/",
+                    HomeDirectoryMapPath = portal.HomeDirectoryMapPath,
+                    AdministratorRoleName = settings["AdministratorRoleName"],
+                    ActiveTab = new TabInfo { TabID = int.Parse(settings["TabId"]) }
+                };
+            }
+        }
     }
 
     public class PortalController
@@ -88,6 +107,7 @@ namespace DotNetNuke.Entities.Tabs
 namespace DotNetNuke.Entities.Users
 {
     using System;
+    using System.Configuration;
     using System.Linq;
 
     public class UserInfo
@@ -99,6 +119,22 @@ namespace DotNetNuke.Entities.Users
         public bool IsInRole(string role)
         {
             return Roles.Contains(role, StringComparer.OrdinalIgnoreCase);
+        }
+    }
+
+    public class UserController
+    {
+        public static readonly UserController Instance = new UserController();
+
+        /// <summary>The signed-in user: here always the one named in web.config (the stand-in has no sign-in).</summary>
+        public UserInfo GetCurrentUserInfo()
+        {
+            var settings = ConfigurationManager.AppSettings;
+            return new UserInfo
+            {
+                UserID = int.Parse(settings["UserId"]),
+                Roles = settings["UserRoles"].Split(',').Select(r => r.Trim()).ToArray()
+            };
         }
     }
 }

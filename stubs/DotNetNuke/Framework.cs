@@ -12,7 +12,6 @@ namespace DotNetNuke.Framework
     using System.Web.UI;
     using DotNetNuke.Entities.Modules;
     using DotNetNuke.Entities.Portals;
-    using DotNetNuke.Entities.Tabs;
     using DotNetNuke.Entities.Users;
 
     public class CDefault : Page
@@ -24,23 +23,11 @@ namespace DotNetNuke.Framework
         {
             InstallWhenNew();
             var settings = ConfigurationManager.AppSettings;
-            var portal = new PortalController().GetPortal(int.Parse(settings["PortalId"]));
             var module = (PortalModuleBase)LoadControl(settings["ModuleControl"]);
             module.ID = "dnn_ctr" + settings["ModuleId"];
             module.ModuleId = int.Parse(settings["ModuleId"]);
-            module.PortalSettings = new PortalSettings
-            {
-                PortalId = portal.PortalID,
-                HomeDirectory = Request.ApplicationPath.TrimEnd('/') + "/" + portal.HomeDirectory + "/",
-                HomeDirectoryMapPath = portal.HomeDirectoryMapPath,
-                AdministratorRoleName = settings["AdministratorRoleName"],
-                ActiveTab = new TabInfo { TabID = int.Parse(settings["TabId"]) }
-            };
-            module.UserInfo = new UserInfo
-            {
-                UserID = int.Parse(settings["UserId"]),
-                Roles = settings["UserRoles"].Split(',').Select(r => r.Trim()).ToArray()
-            };
+            module.PortalSettings = PortalSettings.Current;
+            module.UserInfo = UserController.Instance.GetCurrentUserInfo();
             Form.Controls.Add(module);
             base.OnInit(e);
         }

@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="LanraVex.Modules.LanraVexGallery.ViewLanraVexGalleryUserUpload" %>
 <%@ Register TagPrefix="dnn" Namespace="DotNetNuke.UI.UserControls" Assembly="DotNetNuke" %>
+<%@ Import Namespace="LanraVex.Modules.LanraVexGallery" %>
 <div id="mainUpload" runat="server" class="lvgUserUpload">
     <asp:HiddenField ID="hfMainSelectedCategory" runat="server" />
     <asp:Label ID="lblSelectedDataKey2" runat="server" Style="display: none" />
@@ -118,7 +119,7 @@
                     <asp:FileUpload ID="GalfileInput" runat="server" AllowMultiple="true" />
                 </asp:Panel>
                 <asp:Panel ID="pnlImageUploadfineUploader" runat="server" Visible="false">
-                    <div class="lvgFineUploader" data-media="image" data-button="<%= btnSaveMultiImageUpload.ClientID %>">
+                    <div class="lvgFineUploader" data-select="<%= SelectImages %>" data-endpoint="<%= ControlPath %>UserUploadHandler.ashx?moduleId=<%= ModuleId %>&amp;media=image">
                         <asp:Label ID="galleryFineUploaderSelectFiles" runat="server" Text="Select images" />
                         <asp:Label ID="galleryFineUploaderStartUpload" runat="server" Text="Start the upload" />
                         <asp:Label ID="galleryFineUploaderDragImagesHere" runat="server" Text="Drop images here" />
@@ -178,7 +179,8 @@
                     <asp:Button ID="btnWistiaSingleUpload" runat="server" Text="Upload to Wistia" ValidationGroup="Wistia" OnClick="btnWistiaSingleUpload_Click" />
                 </asp:Panel>
                 <asp:Panel ID="pnlWistiaUploadfineUploader" runat="server" Visible="false">
-                    <div class="lvgFineUploader" data-media="wistia" data-button="<%= btnSaveWistiaVideoUpload.ClientID %>">
+                    <div class="lvgFineUploader" data-select="<%= SelectVideos %>" data-endpoint="<%= new PortalSettingsController().LoadSettings(PortalId).WistiaUploadUrl %>"
+                        data-key="<%= new PortalSettingsController().LoadSettings(PortalId).WistiaAPIKey %>" data-answers="<%= hfWistiaUploadedVideos.ClientID %>">
                         <asp:Label ID="galleryWistiaFineUploaderSelectFiles" runat="server" Text="Select videos" />
                         <asp:Label ID="galleryWistiaFineUploaderStartUpload" runat="server" Text="Start the upload" />
                         <asp:Label ID="galleryWistiaFineUploaderDragImagesHere" runat="server" Text="Drop videos here" />
@@ -323,7 +325,7 @@
                     <asp:FileUpload ID="MultiVideoFileInput" runat="server" AllowMultiple="true" />
                 </asp:Panel>
                 <asp:Panel ID="pnlVideoUploadfineUploader" runat="server" Visible="false">
-                    <div class="lvgFineUploader" data-media="video" data-button="<%= btnSaveMultiVideoUpload.ClientID %>">
+                    <div class="lvgFineUploader" data-select="<%= SelectVideos %>" data-endpoint="<%= ControlPath %>UserUploadHandler.ashx?moduleId=<%= ModuleId %>&amp;media=video">
                         <asp:Label ID="galleryVideoFineUploaderSelectFiles" runat="server" Text="Select videos" />
                         <asp:Label ID="galleryVideoFineUploaderStartUpload" runat="server" Text="Start the upload" />
                         <asp:Label ID="galleryVideoFineUploaderDragImagesHere" runat="server" Text="Drop videos here" />
@@ -500,7 +502,7 @@
                     <asp:FileUpload ID="MultiAudioFileInput" runat="server" AllowMultiple="true" />
                 </asp:Panel>
                 <asp:Panel ID="pnlAudioUploadfineUploader" runat="server" Visible="false">
-                    <div class="lvgFineUploader" data-media="audio" data-button="<%= btnSaveMultiAudioUpload.ClientID %>">
+                    <div class="lvgFineUploader" data-select="<%= SelectVideos %>" data-endpoint="<%= ControlPath %>UserUploadHandler.ashx?moduleId=<%= ModuleId %>&amp;media=audio">
                         <asp:Label ID="galleryAudioFineUploaderSelectFiles" runat="server" Text="Select audio files" />
                         <asp:Label ID="galleryAudioFineUploaderStartUpload" runat="server" Text="Start the upload" />
                         <asp:Label ID="galleryAudioFineUploaderDragImagesHere" runat="server" Text="Drop audio files here" />
@@ -511,3 +513,46 @@
         </asp:Panel>
     </asp:Panel>
 </div>
+<script type="text/template" id="lvgUploaderTemplate">
+    <div class="qq-uploader-selector qq-uploader">
+        <div class="qq-upload-drop-area-selector qq-upload-drop-area" qq-hide-dropzone><span class="qq-upload-drop-area-text-selector"></span></div>
+        <div class="qq-upload-button-selector qq-upload-button"><div class="lvgSelectCaption"></div></div>
+        <ul class="qq-upload-list-selector qq-upload-list">
+            <li>
+                <span class="qq-upload-file-selector qq-upload-file"></span>
+                <span class="qq-upload-size-selector qq-upload-size"></span>
+                <span class="qq-upload-status-text-selector qq-upload-status-text"></span>
+                <div class="qq-progress-bar-container-selector"><div class="qq-progress-bar-selector qq-progress-bar"></div></div>
+                <span class="qq-upload-spinner-selector qq-upload-spinner"></span>
+                <button type="button" class="qq-upload-cancel-selector qq-upload-cancel">&times;</button>
+            </li>
+        </ul>
+    </div>
+</script>
+<script type="text/javascript">
+    jQuery(function ($) {
+        <%= jQuery %>each($('.lvgFineUploader'), function () {
+            var box = $(this), area = $('<div/>').appendTo(box), key = box.data('key'), answers = [];
+            area.fineUploader({
+                template: 'lvgUploaderTemplate',
+                autoUpload: false,
+                request: key ? { endpoint: box.data('endpoint'), inputName: 'file', params: { api_password: key } } : { endpoint: box.data('endpoint') },
+                cors: { expected: !!key },
+                callbacks: {
+                    onComplete: function (id, name, response) {
+                        if (key && response && response.hashed_id) {
+                            response.filename = name;
+                            answers.push(response);
+                            $('#' + box.data('answers')).val(JSON.stringify(answers));
+                        }
+                    }
+                }
+            });
+            area.find('.lvgSelectCaption').text(box.data('select'));
+            $('<button type="button" class="lvgStartUpload"/>').text('<%= HttpUtility.JavaScriptStringEncode(startUpload) %>').appendTo(box)
+                .click(function () { area.fineUploader('uploadStoredFiles'); });
+            $('<button type="button" class="lvgClearQueue"/>').text('<%= HttpUtility.JavaScriptStringEncode(ClearQueue) %>').appendTo(box)
+                .click(function () { area.fineUploader('reset'); answers = []; $('#' + box.data('answers')).val(''); });
+        });
+    });
+</script>

@@ -183,7 +183,7 @@ namespace LanraVex.Modules.LanraVexGallery
             string PictureThumbPath = "";
             string msgThumb = "";
             DirectoryInfo dir = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + "MultiUserUploadTemp\\");
-            FileInfo[] Files = dir.GetFiles(ModuleId.ToString() + UserId.ToString() + "Video*.*");
+            FileInfo[] Files = dir.GetFiles(ModuleId.ToString() + UserId.ToString() + "*.*");
             foreach (FileInfo file in Files)
             {
                 string fnVonFile = file.Name.Replace("'", "").Replace(ModuleId.ToString() + UserId.ToString(), "").Replace("-", "");

@@ -76,7 +76,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     FilePath = base.PortalSettings.HomeDirectory.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fileNewName2;
                     if (rblMultiVideoThumbnailSelect.SelectedValue == "Select")
                     {
-                        GalleryVideoThumbnailPath = base.ControlPath + "RalbetroIncludes/placeholders/" + ddlMultiVUThumbSelect.SelectedItem.Text;
+                        GalleryVideoThumbnailPath = base.ControlPath + "siteart/" + ddlMultiVUThumbSelect.SelectedItem.Text;
                          i = 1;
                         string name_thumb2 = ddlMultiVUThumbSelect.SelectedItem.Text;
                         newName61 = System.IO.Path.GetFileNameWithoutExtension(name_thumb2);
@@ -139,12 +139,12 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         GalleryImageThumbPath = GalleryImageThumbPath.Substring(GalleryImageThumbPath.LastIndexOf("/") + 1);
                     }
-                    int editingImageRecordId = DataAcess.InsertVideoAudioMediaDataIntoGallery(base.PortalId, base.ModuleId, base.UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiFlashTitle.Text, tbMultiFlashDescription.Text, FilePath + "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryVideoThumbnailPath, appRelativeVirtualPath, "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryImageThumbPath, SciezkaDodatkowaGoraLewo, extenze2, ViewState["OverwriteFile"] as string, "", fi.Length, "");
+                    int editingImageRecordId = DataAcess.InsertVideoAudioMediaDataIntoGallery(base.PortalId, base.ModuleId, base.UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiFlashTitle.Text, tbMultiFlashDescription.Text, FilePath + "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryVideoThumbnailPath, appRelativeVirtualPath, "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryImageThumbPath, SciezkaDodatkowaGoraLewo, extenze2, ViewState["ApproveMedia"] as string, "", fi.Length, "");
 
                     ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(lblSelectedDataKey2.Text), editingImageRecordId, GalleryVideoThumbnailPath, out GalleryImageLightboxURL, out GalleryVideoThumbnailPath, out GalleryImageURL);
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
-                    if (ViewState["OverwriteFile"] as string == "yes")
+                    if (ViewState["ApproveMedia"] as string == "True")
                     {
                         lblMultiVideoUploadMessage.Text = DotNetNuke.Services.Localization.Localization.GetString("flashoverwritteMessage", resourcefile);
                         lblMultiVideoUploadMessage.CssClass = "dnnFormMessage dnnFormSuccess";
