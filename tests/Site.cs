@@ -34,7 +34,6 @@ namespace LanraVexGallery.Tests
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux aarch64) Chrome/156.0 Safari/537.36");
             server = new WebHost.Server(Root, Port);
             server.Start();
         }
@@ -62,15 +61,17 @@ namespace LanraVexGallery.Tests
             }
         }
 
-        public Page Open(string pathAndQuery)
+        /// <summary>Opens a page as a browser of that user agent (by default a current Chromium).</summary>
+        public Page Open(string pathAndQuery, string userAgent = null)
         {
-            return Send(new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.1:" + Port + pathAndQuery));
+            return Send(new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.1:" + Port + pathAndQuery), userAgent ?? "Mozilla/5.0 (X11; Linux aarch64) Chrome/156.0 Safari/537.36");
         }
 
-        internal Page Send(HttpRequestMessage request)
+        internal Page Send(HttpRequestMessage request, string userAgent)
         {
+            request.Headers.UserAgent.ParseAdd(userAgent);
             HttpResponseMessage response = client.SendAsync(request).Result;
-            return new Page(this, request.RequestUri, response);
+            return new Page(this, request.RequestUri, response) { UserAgent = userAgent };
         }
 
         /// <summary>Runs a query on the site's database.</summary>
@@ -131,11 +132,14 @@ namespace LanraVexGallery.Tests
             site = form.site;
             Url = form.Url;
             Html = form.Html;
+            UserAgent = form.UserAgent;
             fields.AddRange(form.fields);
             files = new Dictionary<string, Tuple<string, byte[]>>(form.files);
         }
 
         public Uri Url { get; }
+
+        internal string UserAgent { get; set; }
 
         public HttpStatusCode Status { get; }
 
@@ -273,7 +277,7 @@ namespace LanraVexGallery.Tests
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
                 add(file.Key, content, file.Value.Item1);
             }
-            return site.Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = form });
+            return site.Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = form }, UserAgent);
         }
     }
 }

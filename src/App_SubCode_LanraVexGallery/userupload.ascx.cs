@@ -234,6 +234,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             if (fuWistiaVideoFileInput.HasFile)
             {
+                System.IO.Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
                 var moduleSettingsController = new PortalSettingsController();
                 var galleryPortalSettings = moduleSettingsController.LoadSettings(PortalId);
                 if (!string.IsNullOrEmpty(galleryPortalSettings.WistiaAPIKey))
@@ -271,7 +272,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     ServicePointManager.Expect100Continue = false;
 
 
-                    Uri address = new Uri("https://upload.wistia.com");
+                    Uri address = new Uri(galleryPortalSettings.WistiaUploadUrl);
 
                     var request = (HttpWebRequest)WebRequest.Create(address);
 
