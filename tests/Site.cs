@@ -9,7 +9,6 @@ namespace LanraVexGallery.Tests
     using System.Net;
     using System.Net.Http;
     using System.Net.Http.Headers;
-    using System.Net.Sockets;
     using System.Text.RegularExpressions;
     using Xunit;
 
@@ -30,10 +29,7 @@ namespace LanraVexGallery.Tests
             Copy(Path.Combine(Repo.Root, "src/App"), Root);
             string config = Path.Combine(Root, "web.config");
             File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "key=\"UserRoles\" value=\"[^\"]*\"", "key=\"UserRoles\" value=\"" + userRoles + "\""));
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = Repo.FreePort();
             server = new WebHost.Server(Root, Port);
             server.Start();
         }

@@ -7,7 +7,6 @@ namespace LanraVexGallery.Tests
     using System.Net;
     using System.Net.Http;
     using System.Net.Http.Headers;
-    using System.Net.Sockets;
     using System.Text;
     using Newtonsoft.Json.Linq;
     using Xunit;
@@ -19,10 +18,7 @@ namespace LanraVexGallery.Tests
 
         public WistiaFixture()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = Repo.FreePort();
             Storage = Path.Combine(Path.GetTempPath(), "lvg-wistia-" + Guid.NewGuid().ToString("N"));
             server = new WistiaStandIn.Server(Port, Storage);
             server.Start();
