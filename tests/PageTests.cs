@@ -22,6 +22,7 @@ namespace LanraVexGallery.Tests
             Assert.Equal(HttpStatusCode.OK, page.Status);
             Assert.All(new[] { "lbImageUpload", "btnVideoFiles", "lbVideoUpload", "lbAudioUpload", "pnlImageUpload", "pnlSingleImageUpload" }, id => Assert.True(page.Shows(id), id));
             Assert.False(page.Shows("pnlAudioUpload"));
+            Assert.All(new[] { "bootstrap.css", "fineUploader.css" }, css => Assert.Contains("href=\"/DesktopModules/LanraVexGallery/" + css + "\"", page.Html));
             Assert.Equal("1", site.Query("SELECT COUNT(*) AS n FROM LVG_Galleries WHERE GalleryId = 5").Rows[0][0].ToString());
         }
 

@@ -5,7 +5,7 @@
     <title>LanraVexGallery</title>
     <meta name="viewport" content="width=device-width" />
     <%-- DNN puts its jQuery on every page before the modules' scripts --%>
-    <script type="text/javascript" src="<%= ResolveUrl("~/Resources/Shared/Scripts/jquery/jquery.js") %>"></script>
+    <script type="text/javascript" src="/Resources/Shared/Scripts/jquery/jquery.js"></script>
 </head>
 <body>
     <form id="Form" runat="server" enctype="multipart/form-data">
