@@ -1,5 +1,6 @@
 namespace LanraVexGallery.Tests
 {
+    using System.IO;
     using System.Net;
     using Xunit;
 
@@ -113,6 +114,38 @@ namespace LanraVexGallery.Tests
             Assert.True(page.Shows("lbImageUpload"));
             Assert.True(page.Shows("pnlImageUpload"));
             Assert.All(new[] { "btnVideoFiles", "lbVideoUpload", "lbAudioUpload", "pnlVideoFiles" }, id => Assert.False(page.Shows(id), id));
+
+            site.Query("UPDATE LVG_UploadPermissions SET MediaType = 'MultiMedia' WHERE RoleName = 'Registered Users'");
+            try
+            {
+                Assert.True(site.Open("/Default.aspx?CatID=5").Shows("btnVideoFiles"));
+            }
+            finally
+            {
+                site.Query("UPDATE LVG_UploadPermissions SET MediaType = 'Image' WHERE RoleName = 'Registered Users'");
+            }
+        }
+
+        [Fact]
+        public void NestedGalleriesShowTheUploadOnlyForAListedGallery()
+        {
+            string settings = Path.Combine(site.Root, "DesktopModules/LanraVexGallery/SSSettings_400.xml");
+            string original = File.ReadAllText(settings);
+            try
+            {
+                File.WriteAllText(settings, original.Replace("<DisplayNestedGalleries>False</DisplayNestedGalleries>",
+                    "<DisplayNestedGalleries>True</DisplayNestedGalleries><NGShowAllGalleries>True</NGShowAllGalleries>"));
+                Assert.True(site.Open("/Default.aspx?CatID=6").Shows("pnlMediaUpload"));
+                Assert.False(site.Open("/Default.aspx").Shows("pnlMediaUpload"));
+
+                File.WriteAllText(settings, original.Replace("<DisplayNestedGalleries>False</DisplayNestedGalleries>",
+                    "<DisplayNestedGalleries>True</DisplayNestedGalleries><NGShowAllGalleries>False</NGShowAllGalleries><NGGalleriesToShow>16</NGGalleriesToShow>"));
+                Assert.False(site.Open("/Default.aspx?CatID=6").Shows("pnlMediaUpload"));
+            }
+            finally
+            {
+                File.WriteAllText(settings, original);
+            }
         }
     }
 }

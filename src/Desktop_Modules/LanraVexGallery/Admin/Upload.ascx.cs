@@ -85,8 +85,8 @@ namespace LanraVex.Modules.LanraVexGallery
             if ((browserc.Type.ToLower() == "ie10" &&
                   browserc.MajorVersion == 10) ||
                (Regex.IsMatch(
-                    Request.UserAgent, @"rv:11\.0")) ||
-                     (browserc.Browser != "InternetExplorer" || browserc.MajorVersion > 9)
+                    Request.UserAgent ?? "", @"rv:11\.0")) ||
+                     (browserc.Browser != "IE" && browserc.Browser != "InternetExplorer" || browserc.MajorVersion > 9)
                 )
                 {
                 pnlImageUploadUploadify.Visible = false;
@@ -274,7 +274,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         this.pnlMultiImageUpload.Visible = true;
                     }
 
-                    if (bImage == "False" && bAudio == "False" && bVideo == "False")
+                    if (bImage == "False" && bAudio == "False" && bVideo == "False" && bMultiMedia == "False")
                     {
                         pnlMediaUpload.Visible = false;
                     }
@@ -293,7 +293,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             foreach (DataRow row1 in ccg.Tables[0].Rows)
                             {
                                 ttgalid = ttgalid + row1.ItemArray[0].ToString() + ",";
-                                if (ttgalid.Contains(CatID))
+                                if (("," + ttgalid).Contains("," + CatID + ","))
                                 {
                                     ss.GalleryID = CatID;
                                 }
@@ -301,7 +301,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         else
                         {
-                            if (ss.NGGalleriesToShow.Contains(CatID))
+                            if (("," + ss.NGGalleriesToShow + ",").Contains("," + CatID + ","))
                             {
                                 ss.GalleryID = CatID;
                             }
