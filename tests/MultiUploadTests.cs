@@ -2,6 +2,7 @@ namespace LanraVexGallery.Tests
 {
     using System.Data;
     using System.IO;
+    using System.Linq;
     using System.Net.Http;
     using System.Net.Http.Headers;
     using Xunit;
@@ -41,8 +42,8 @@ namespace LanraVexGallery.Tests
         {
             Assert.Equal("{\"success\":true}", Upload("moduleId=400&media=image", "pier-one.jpg", UploadTests.Jpeg()));
             Upload("moduleId=400&media=image", "pier-two.jpg", UploadTests.Jpeg(200, 300));
-            Upload("moduleId=400&media=image", "readme.txt", UploadTests.Media);
-            Assert.True(File.Exists(site.Home + "LanraVexGallery/TempDir/4002pier-one.jpg"));
+            Upload("moduleId=4002&media=image", "other-module.jpg", UploadTests.Jpeg());
+            Assert.True(File.Exists(site.Home + "LanraVexGallery/TempDir/400_2_pier-one.jpg"));
 
             Page done = site.Open("/Default.aspx?CatID=5").Change("cbMultiImageUploadFilenameAsTitle", "on").Check("cbMultiImageUploadRemoveExtenzion")
                 .Check("cbMultiImageUploadTitleReplaceMinus").Set("rblMultiImageUploadFilenameTitleOptions", "ToUpper").Click("btnSaveMultiImageUpload");
@@ -53,8 +54,8 @@ namespace LanraVexGallery.Tests
             Assert.True(File.Exists(site.Home + "LanraVexGallery/1/5/pier-two.jpg"));
             Assert.True(File.Exists(site.Home + "LanraVexGallery/1/5/thumbs/pier-two.jpg"));
             Assert.True(File.Exists(Path.Combine(site.Root, ((string)rows.Rows[1]["ThumbnailUrl"]).TrimStart('/'))));
-            Assert.Empty(Rows("Title LIKE '%README%'").Rows);
-            Assert.Empty(Directory.GetFiles(site.Home + "LanraVexGallery/TempDir/"));
+            Assert.Empty(Rows("FileUrl LIKE '%other-module%'").Rows);
+            Assert.Equal(new[] { "4002_2_other-module.jpg" }, Directory.GetFiles(site.Home + "LanraVexGallery/TempDir/").Select(Path.GetFileName));
         }
 
         [Fact]
@@ -62,6 +63,7 @@ namespace LanraVexGallery.Tests
         {
             Upload("moduleId=400&media=video", "harbour_tour.mp4", UploadTests.Media);
             Upload("moduleId=400&media=video", "night_tour.flv", UploadTests.Media);
+            Upload("moduleId=4002&media=video", "other_tour.mp4", UploadTests.Media);
 
             Page done = site.Open("/Default.aspx?CatID=5").Click("btnVideoFiles").Change("rblVideoUploadTypeSelect", "MultiVideoUpload")
                 .Set("tbMultiFlashDescription", "Tours").Click("btnSaveMultiVideoUpload");
@@ -72,7 +74,7 @@ namespace LanraVexGallery.Tests
             Assert.Equal("/Portals/0/OFL-1-1/5/harbour_tour.mp4300300", rows.Rows[0]["FileUrl"]);
             Assert.Matches("^/Portals/0/OFL-1-1/5/galleryVidIcon1?.png$", (string)rows.Rows[0]["MainThumbUrl"]);
             Assert.True(File.Exists(site.Home + "OFL-1-1/5/night_tour.flv"));
-            Assert.Empty(Directory.GetFiles(site.Home + "UsersFiles/"));
+            Assert.Equal(new[] { "4002_2_other_tour.mp4" }, Directory.GetFiles(site.Home + "UsersFiles/").Select(Path.GetFileName));
         }
 
         [Fact]
@@ -80,6 +82,7 @@ namespace LanraVexGallery.Tests
         {
             Upload("moduleId=400&media=audio", "wind.mp3", UploadTests.Media);
             Upload("moduleId=400&media=audio", "waves.mp3", UploadTests.Media);
+            Upload("moduleId=4002&media=audio", "storm.mp3", UploadTests.Media);
 
             Page done = site.Open("/Default.aspx?CatID=5").Click("lbAudioUpload").Set("tbMultiAudioDescription", "Weather").Click("btnSaveMultiAudioUpload");
 
@@ -88,7 +91,7 @@ namespace LanraVexGallery.Tests
             Assert.Equal(2, rows.Rows.Count);
             Assert.Equal("/DesktopModules/LanraVexGallery/RalbetroIncludes/placeholders/placeholder.jpg", rows.Rows[0]["MainThumbUrl"]);
             Assert.True(File.Exists(site.Home + "LanraVexGallery/1/5/waves.mp3"));
-            Assert.Empty(Directory.GetFiles(site.Home + "MultiUserUploadTemp/"));
+            Assert.Equal(new[] { "4002_2_storm.mp3" }, Directory.GetFiles(site.Home + "MultiUserUploadTemp/").Select(Path.GetFileName));
         }
 
         [Fact]
@@ -96,6 +99,7 @@ namespace LanraVexGallery.Tests
         {
             Assert.StartsWith("{\"success\":false", Upload("moduleId=400&media=document", "a.pdf", UploadTests.Media));
             Assert.StartsWith("{\"success\":false", Upload("media=image", "a.jpg", UploadTests.Media));
+            Assert.StartsWith("{\"success\":false", Upload("moduleId=400&media=image", "notes.txt", UploadTests.Media));
         }
     }
 }

@@ -11,8 +11,9 @@ namespace LanraVex.Modules.LanraVexGallery
 
     /// <summary>
     /// Takes the files the browser uploader posts, one a request, into the temp folder of their media type under the
-    /// portal home, named {ModuleId}{UserId}{file name}, where the module's save buttons pick them up.
-    /// The user is the host's signed-in user; the module and media type come with the request. Answers fine-uploader's JSON.
+    /// portal home, named {ModuleId}_{UserId}_{file name}, where the module's save buttons pick them up.
+    /// The user is the host's signed-in user (a request with no one signed in is refused); the module and media type come with the
+    /// request, and only files of the types that media's save button takes are kept. Answers fine-uploader's JSON.
     /// </summary>
     public class UserUploadHandler : IHttpHandler
     {
@@ -25,32 +26,39 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             context.Response.ContentType = "text/plain";
             string folder;
+            string[] extensions;
             switch (context.Request.QueryString["media"])
             {
                 case "image":
                     folder = "LanraVexGallery/TempDir/";
+                    extensions = new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
                     break;
                 case "video":
                     folder = "UsersFiles/";
+                    extensions = new[] { ".swf", ".flv", ".mp4", ".m4v", ".f4v" };
                     break;
                 case "audio":
                     folder = "MultiUserUploadTemp/";
+                    extensions = new[] { ".mp3" };
                     break;
                 default:
                     folder = null;
+                    extensions = new string[0];
                     break;
             }
             int moduleId;
             HttpPostedFile file = context.Request.Files["qqfile"];
-            if (folder == null || file == null || !int.TryParse(context.Request.QueryString["moduleId"], out moduleId))
+            int userId = UserController.Instance.GetCurrentUserInfo().UserID;
+            string name = file == null ? "" : Path.GetFileName(context.Request.Form["qqfilename"] ?? file.FileName);
+            if (folder == null || file == null || !int.TryParse(context.Request.QueryString["moduleId"], out moduleId)
+                || userId < 0 || System.Array.IndexOf(extensions, Path.GetExtension(name).ToLowerInvariant()) < 0)
             {
-                context.Response.Write("{\"success\":false,\"error\":\"Send one file (qqfile) with the module id and a media type of image, video or audio.\"}");
+                context.Response.Write("{\"success\":false,\"error\":\"Sign in, and send one file (qqfile) with the module id and a media type of image, video or audio, of a type that media takes.\"}");
                 return;
             }
             string directory = PortalSettings.Current.HomeDirectoryMapPath + folder;
             Directory.CreateDirectory(directory);
-            string name = Path.GetFileName(context.Request.Form["qqfilename"] ?? file.FileName);
-            file.SaveAs(directory + moduleId + UserController.Instance.GetCurrentUserInfo().UserID + name);
+            file.SaveAs(directory + moduleId + "_" + userId + "_" + name);
             context.Response.Write("{\"success\":true}");
         }
     }

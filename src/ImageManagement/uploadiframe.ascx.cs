@@ -28,6 +28,11 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void MultiImageUpload(object sender, EventArgs e)
         {
             string imageurl;
+            if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text))
+            {
+                lblMultiImageUploadMessage.Text = Localization.GetString("UploadFormat.Text", this.resourcefile);
+                return;
+            }
             if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text))
             {
                 Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
@@ -35,13 +40,13 @@ namespace LanraVex.Modules.LanraVexGallery
 
             DirectoryInfo dif = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + "/" + @"LanraVexGallery/TempDir/");
 			
-            FileInfo[] files = dif.GetFiles(ModuleId.ToString() + UserId.ToString() + "*.*");
+            FileInfo[] files = dif.GetFiles(ModuleId.ToString() + "_" + UserId.ToString() + "_*.*");
 			
             int fileuploaded = 0;
 
             foreach (FileInfo f in files)
             {
-                string filename = f.Name.Replace("upload_", "").Replace((ModuleId.ToString() + UserId.ToString()), "").Replace("_t_upload", "");
+                string filename = f.Name.Replace("upload_", "").Replace((ModuleId.ToString() + "_" + UserId.ToString() + "_"), "").Replace("_t_upload", "");
                 string filext = Path.GetExtension(filename);
                 if ((filext.ToLower() == ".jpg") || (filext.ToLower() == ".jpeg") || (filext.ToLower() == ".png") || (filext.ToLower() == ".gif") || (filext.ToLower() == ".bmp"))
                 {
@@ -67,6 +72,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
 
                     string ExifJson = string.Empty;                    
+                    float latitude = 0;
+                    float longitude = 0;
                     try
                     {                        
                         ExifJson = LanraVex.Modules.LanraVexGallery.Exif.ExifTagsManipulation.ReadExifData(Server.MapPath(imageurl));
@@ -81,8 +88,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
                             if ((latitudeArr.Length == 3) && (longitudeArr.Length == 3))
                             {
-                                MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(latitudeArr[0]), double.Parse(latitudeArr[1]), double.Parse(latitudeArr[2]), ExifMetaData.GPSLatitudeRef);
-                                MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(longitudeArr[0]), double.Parse(longitudeArr[1]), double.Parse(longitudeArr[2]), ExifMetaData.GPSLongitudeRef);
+                                latitude = MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(latitudeArr[0]), double.Parse(latitudeArr[1]), double.Parse(latitudeArr[2]), ExifMetaData.GPSLatitudeRef);
+                                longitude = MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(longitudeArr[0]), double.Parse(longitudeArr[1]), double.Parse(longitudeArr[2]), ExifMetaData.GPSLongitudeRef);
                             }
                         }                        
                     }
@@ -140,7 +147,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     FileInfo imageFile = new FileInfo(Server.MapPath(lblFileName.Text));
                     long filesize = imageFile.Length;
 
-                    int imageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiImageTitle.Text, tbMultiImageDescription.Text, lblFileName.Text, imageurl, "Image", imageThumbUrl, popupthumbUrl, "", filext, tbMIImageUrl.Text, this.ViewState["ApproveMedia"] as string, thumbUrl, "", null, filesize, "", 0, 0, "");
+                    int imageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiImageTitle.Text, tbMultiImageDescription.Text, lblFileName.Text, imageurl, "Image", imageThumbUrl, popupthumbUrl, "", filext, tbMIImageUrl.Text, this.ViewState["ApproveMedia"] as string, thumbUrl, "", null, filesize, "", latitude, longitude, "");
 
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 

@@ -44,7 +44,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 string fnVonFile = fuAudio.FileName.Replace("'", "").Replace("-", "");
                 fnVonFile = System.Text.RegularExpressions.Regex.Replace(fnVonFile, @"[\s]+", "-");
-                Random RndNr = new Random(System.DateTime.Now.Second);
+                Random RndNr = new Random();
                 string RndVonFile = RndNr.Next(10000, 99999).ToString();
                 fnVonFile = RndVonFile + fnVonFile;
                 string fileExtension = Path.GetExtension(fuAudio.FileName);
@@ -94,7 +94,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     if (cbAudioUploadFilenameAsTitle.Checked)
                     {
-                        tbAudioTitle.Text = fuAudio.FileName.Replace("'", "").Replace("-", "");
+                        tbAudioTitle.Text = fuAudio.FileName.Replace("'", "");
                         if (cbAudioUploadRemoveExtenzion.Checked && tbAudioTitle.Text.Contains("."))
                         {
                             tbAudioTitle.Text = tbAudioTitle.Text.Substring(0, tbAudioTitle.Text.LastIndexOf("."));
@@ -183,10 +183,10 @@ namespace LanraVex.Modules.LanraVexGallery
             string PictureThumbPath = "";
             string msgThumb = "";
             DirectoryInfo dir = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + "MultiUserUploadTemp\\");
-            FileInfo[] Files = dir.GetFiles(ModuleId.ToString() + UserId.ToString() + "*.*");
+            FileInfo[] Files = dir.GetFiles(ModuleId.ToString() + "_" + UserId.ToString() + "_*.*");
             foreach (FileInfo file in Files)
             {
-                string fnVonFile = file.Name.Replace("'", "").Replace(ModuleId.ToString() + UserId.ToString(), "").Replace("-", "");
+                string fnVonFile = file.Name.Replace("'", "").Replace(ModuleId.ToString() + "_" + UserId.ToString() + "_", "").Replace("-", "");
                 string fileExtension = Path.GetExtension(file.Name);
                 if (fileExtension.ToLower() == ".mp3")
                 {
@@ -200,9 +200,12 @@ namespace LanraVex.Modules.LanraVexGallery
                         fuMultiAudioUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + multiThumbFileName);
                         PictureThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + multiThumbFileName;
                     }
-                    if (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fnVonFile))
+                    int fileNo = 1;
+                    string fnWithoutExtension = Path.GetFileNameWithoutExtension(fnVonFile);
+                    while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fnVonFile))
                     {
-                        System.IO.File.Delete(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fnVonFile);
+                        fnVonFile = fnWithoutExtension + fileNo.ToString() + fileExtension;
+                        fileNo++;
                     }
 
                     string SourceFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "MultiUserUploadTemp\\" + file.Name;
@@ -232,7 +235,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     if (cbMultiAudioUploadFilenameAsTitle.Checked)
                     {
-                        tbMultiAudioTitle.Text = fnVonFile;
+                        tbMultiAudioTitle.Text = file.Name.Replace("'", "").Replace(ModuleId.ToString() + "_" + UserId.ToString() + "_", "");
                         if (cbMultiAudioUploadRemoveExtenzion.Checked && tbMultiAudioTitle.Text.Contains("."))
                         {
                             tbMultiAudioTitle.Text = tbMultiAudioTitle.Text.Substring(0, tbMultiAudioTitle.Text.LastIndexOf("."));
@@ -268,7 +271,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
                     FileInfo info = new FileInfo(Server.MapPath(msgFilenVonFile));
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbMultiAudioTitle.Text, tbMultiAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", "", ViewState["ApproveMedia"] as String, "", info.Length, "");
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbMultiAudioTitle.Text, tbMultiAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", ".mp3", ViewState["ApproveMedia"] as String, "", info.Length, "");
                     DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
                     if (ViewState["ApproveMedia"] as String == "True")

@@ -35,7 +35,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             string appRelativeVirtualPath = "";
             DirectoryInfo ddi = new DirectoryInfo(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/");
-            FileInfo[] aui = ddi.GetFiles(base.ModuleId.ToString() + base.UserId.ToString() + "*.*");
+            FileInfo[] aui = ddi.GetFiles(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_*.*");
             foreach (FileInfo biFI in aui)
             {
                 string extenze = System.IO.Path.GetExtension(biFI.Name);
@@ -45,7 +45,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     string fileX = biFI.Name.Replace("OFL-" + "4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
 
-                    fileNewName2 = (fileX.Replace(base.ModuleId.ToString() + base.UserId.ToString(), "")).Replace("OFL-4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
+                    fileNewName2 = (fileX.Replace(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_", "")).Replace("OFL-4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
                     string SciezkaDodatkowaGoraLewo = "";
                     string extenze2 = extenze;
                     string extenzeOfFile = System.IO.Path.GetExtension(biFI.Name);
@@ -96,6 +96,13 @@ namespace LanraVex.Modules.LanraVexGallery
                         string thumbExtension = System.IO.Path.GetExtension(thumbFileName).ToLower();
                         if (thumbExtension == ".jpg" || thumbExtension == ".jpeg" || thumbExtension == ".png")
                         {
+                            i = 1;
+                            newName61 = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
+                            while (System.IO.File.Exists(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + thumbFileName))
+                            {
+                                thumbFileName = newName61 + i.ToString() + thumbExtension;
+                                i++;
+                            }
                             fuMultiFlashThumbnail.SaveAs(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + thumbFileName);
                             GalleryVideoThumbnailPath = base.PortalSettings.HomeDirectory.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + thumbFileName;
                         }
