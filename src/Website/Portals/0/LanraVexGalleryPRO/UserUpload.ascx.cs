@@ -37,6 +37,12 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 lblEVUploadMessage.Visible = true;
                 lblEVUploadMessage.Text = "";
+                if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text)
+                    || (fuEmbedAddThumb.HasFile && !IsImageFileName(Path.GetFileName(fuEmbedAddThumb.FileName))))
+                {
+                    lblEVUploadMessage.Text = Localization.GetString("EVUploadMessage.Text", this.LocalResourceFile);
+                    return;
+                }
                 if (Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text) == false)
                 {
                     Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
@@ -81,7 +87,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     }
                                 }
 
-                                tbVideoEmbedCode.Text = videoEmbedCode + "<iframe width=" + "\"" + tbEmbedVideoWidth.Text + "\"" + "height=" + "\"" + tbEmbedVideoHeight.Text + "\"" + "src=" + "\"" + "https://www.youtube.com/" + "embed/" + VideoEmbedID + "" + "?rel=0" + "\"" + "frameborder=" + "\"" + "0" + "\"" + "allowfullscreen></iframe>";
+                                tbVideoEmbedCode.Text = videoEmbedCode + "<iframe width=" + "\"" + HttpUtility.HtmlAttributeEncode(tbEmbedVideoWidth.Text) + "\"" + "height=" + "\"" + HttpUtility.HtmlAttributeEncode(tbEmbedVideoHeight.Text) + "\"" + "src=" + "\"" + "https://www.youtube.com/" + "embed/" + VideoEmbedID + "" + "?rel=0" + "\"" + "frameborder=" + "\"" + "0" + "\"" + "allowfullscreen></iframe>";
 
                                 if (!tbVideoEmbedCode.Text.Contains("<div class=" + "\"videoWrapper\"" + ">"))
                                 {
@@ -103,6 +109,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     else
                                     {
                                         lblEVUploadMessage.Text = Localization.GetString("EVUploadMessage.Text", this.LocalResourceFile);
+                                        return;
                                     }
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useDownloadImage")
@@ -123,10 +130,10 @@ namespace LanraVex.Modules.LanraVexGallery
                                     {
                                         try
                                         {
-                                            videoTitle = tbVideoEmbedCode.Text.Substring(tbVideoEmbedCode.Text.IndexOf("//") + 5);
-                                            if (videoTitle.Contains("&"))
+                                            videoTitle = tbVideoEmbedCode.Text.Substring(tbVideoEmbedCode.Text.IndexOf("//") + 2);
+                                            if (videoTitle.Contains("?"))
                                             {
-                                                VideoEmbedID = videoTitle.Remove(videoTitle.IndexOf("&"));
+                                                VideoEmbedID = videoTitle.Remove(videoTitle.IndexOf("?"));
                                             }
                                             else
                                             {
@@ -136,7 +143,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                             videoTitle = VideoEmbedID.Substring(VideoEmbedID.LastIndexOf("/") + 1);
                                             VideoEmbedID = VideoEmbedID.Replace("http://", "http://img.youtube.com/vi/");
                                             VideoEmbedID = VideoEmbedID.Replace("https://", "http://img.youtube.com/vi/");
-                                            VideoEmbedID = VideoEmbedID.Replace("www.youtube.com", "http://img.youtube.com/vi/");
+                                            VideoEmbedID = VideoEmbedID.Replace("www.youtube.com/embed", "http://img.youtube.com/vi");
 
                                             VideoEmbedID = VideoEmbedID + "/0.jpg";
                                             string GalleryFilePathYouTube = PortalSettings.HomeDirectoryMapPath.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
@@ -220,7 +227,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             if (tbEmbedVideoURL.Text.ToLower().Contains("vimeo"))
                             {
                                 string VideoEmbedID = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.LastIndexOf("/") + 1);
-                                tbVideoEmbedCode.Text = videoEmbedCode + "<iframe width=" + "\"" + tbEmbedVideoWidth.Text + "\"" + "height=" + "\"" + tbEmbedVideoHeight.Text + "\"" + "src=" + "\"" + "https://player.vimeo.com/video/" + VideoEmbedID + "\"" + "frameborder=" + "\"" + "0" + "\"" + "allowfullscreen></iframe>";
+                                tbVideoEmbedCode.Text = videoEmbedCode + "<iframe width=" + "\"" + HttpUtility.HtmlAttributeEncode(tbEmbedVideoWidth.Text) + "\"" + "height=" + "\"" + HttpUtility.HtmlAttributeEncode(tbEmbedVideoHeight.Text) + "\"" + "src=" + "\"" + "https://player.vimeo.com/video/" + VideoEmbedID + "\"" + "frameborder=" + "\"" + "0" + "\"" + "allowfullscreen></iframe>";
                                 vecVideoEmbedType = "Vimeo Video";
                                 videoEmbedCodeText = tbVideoEmbedCode.Text;
 
@@ -235,6 +242,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     else
                                     {
                                         lblEVUploadMessage.Text = Localization.GetString("EVUploadMessage.Text", this.LocalResourceFile);
+                                        return;
                                     }
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useDownloadImage")
@@ -251,9 +259,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useYoutubeThumb")
                                 {
-                                    XmlReader xReader = XmlReader.Create("https://vimeo.com/api/v2/video/" + VideoEmbedID + ".xml", new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit });
-                                    XPathDocument xpath = new XPathDocument(xReader);
-                                    xReader.Close();
+                                    XPathDocument xpath;
+                                    using (XmlReader xReader = XmlReader.Create("https://vimeo.com/api/v2/video/" + VideoEmbedID + ".xml", new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }))
+                                    {
+                                        xpath = new XPathDocument(xReader);
+                                    }
 
                                     XPathNavigator xNav = xpath.CreateNavigator();
                                     String thumbURL = xNav.SelectSingleNode("/videos/video/thumbnail_medium").Value;
@@ -304,6 +314,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     else
                                     {
                                         lblEVUploadMessage.Text = Localization.GetString("EVUploadMessage.Text", this.LocalResourceFile);
+                                        return;
                                     }
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useDownloadImage")
@@ -356,6 +367,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     else
                                     {
                                         lblEVUploadMessage.Text = Localization.GetString("EVUploadMessage.Text", this.LocalResourceFile);
+                                        return;
                                     }
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useDownloadImage")
@@ -394,6 +406,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 else
                                 {
                                     lblEVUploadMessage.Text = Localization.GetString("EVUploadMessage.Text", this.LocalResourceFile);
+                                    return;
                                 }
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "useDownloadImage")
@@ -563,7 +576,9 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             catch (Exception ec)
             {
-                Response.Output.Write(ec.Message.ToString());
+                lblEVUploadMessage.Text = Localization.GetString("GenericError.Text", this.LocalResourceFile);
+                DataAcess.LogException(ec, "btnAddEmbedFlash_Click", UserId, PortalSettings);
+                return;
             }
 
             tbVideoEmbedCode.Text = "";
