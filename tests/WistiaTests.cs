@@ -73,6 +73,10 @@ namespace LanraVexGallery.Tests
             Assert.Equal("/Portals/0/LanraVexGallery/1/5/" + hashedId + ".jpg", row["MainThumbUrl"]);
             Assert.True(File.Exists(site.Home + "LanraVexGallery/1/5/" + hashedId + ".jpg"));
             Assert.True(File.Exists(Path.Combine(wistia.Storage, hashedId + "-launch_film.mp4")));
+
+            Assert.Equal("No thumbnail was uploaded: choose an image file for it.", WistiaPanel(true).Change("rblWistiaVideoThumbnail", "Upload").Set("tbWistiaVideoTitle", "No thumb")
+                .Attach("fuWistiaVideoFileInput", "no_thumb.mp4", UploadTests.Media).Click("btnWistiaSingleUpload").Text("lblWistiaUploadMessage"));
+            Assert.Empty(site.Query("SELECT * FROM LVG_Media WHERE Title = 'No thumb'").Rows);
         }
 
         [Fact]

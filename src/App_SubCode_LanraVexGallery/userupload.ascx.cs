@@ -22,6 +22,13 @@ namespace LanraVex.Modules.LanraVexGallery
             try
             {
                 string _ThumbnailFileName = "";
+                if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text)
+                    || (rblAmazonAudioThumbnailSelect.SelectedValue == "Upload" && fuAmazonAudioThumbnail.HasFile && !IsImageFileName(Path.GetFileName(fuAmazonAudioThumbnail.FileName))))
+                {
+                    lblAmazonAudioUploadMessage.Text = Localization.GetString("NoThumbnailFile.Text", LocalResourceFile);
+                    lblAmazonAudioUploadMessage.CssClass = "Error";
+                    return;
+                }
 
                 if (!System.IO.Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" +
                     hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text))
@@ -52,10 +59,10 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             fuAmazonAudioThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() +
                                                           "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" +
-                                                          lblSelectedDataKey2.Text + "/" + audioFileSource);
+                                                          lblSelectedDataKey2.Text + "/" + Path.GetFileName(fuAmazonAudioThumbnail.FileName));
                             _ThumbnailFileName = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" +
                                                  hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" +
-                                                 audioFileSource;
+                                                 Path.GetFileName(fuAmazonAudioThumbnail.FileName);
                         }
                         else //If no upload use default audio icon image
                         {
@@ -160,10 +167,11 @@ namespace LanraVex.Modules.LanraVexGallery
                     lblAmazonAudioUploadMessage.CssClass = "Error";
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 lblAmazonAudioUploadMessage.Text = Localization.GetString("UploadError.Text", LocalResourceFile);
                 lblAmazonAudioUploadMessage.CssClass = "Error";
+                DataAcess.LogException(ex, "btnAmazonUploadAudio_Click", UserId, PortalSettings);
             }
         }
 
@@ -232,6 +240,12 @@ namespace LanraVex.Modules.LanraVexGallery
         #region Buttons
         protected void btnWistiaSingleUpload_Click(object sender, EventArgs e)
         {
+            if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text))
+            {
+                lblWistiaUploadMessage.Text = Localization.GetString("NoFileFound.Text", LocalResourceFile);
+                lblWistiaUploadMessage.CssClass = "Error";
+                return;
+            }
             if (fuWistiaVideoFileInput.HasFile)
             {
                 System.IO.Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text);
@@ -295,6 +309,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     Stream responseStream = response.GetResponseStream();
                     StreamReader reader = new StreamReader(responseStream);
                     var responsefromserver = (reader.ReadToEnd());
+                    reader.Close();
+                    response.Close();
                     var result = JsonConvert.DeserializeObject<WistiaUploadResult>(responsefromserver);
 
                     //Outcomes
@@ -321,6 +337,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void WistiaMultiVideoUpload(object sender, EventArgs e)
         {
+            if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text))
+            {
+                lblWistiaUploadMessage.Text = Localization.GetString("NoFileFound.Text", LocalResourceFile);
+                lblWistiaUploadMessage.CssClass = "Error";
+                return;
+            }
             if (!System.IO.Directory.Exists(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" +
                                             hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text))
             {

@@ -100,6 +100,13 @@ namespace LanraVex.Modules.LanraVexGallery
             string AudioType = "False";
             try
             {
+                if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text)
+                    || (rblAmazonVideoThumbnailSelect.SelectedValue == "Upload" && fuAmazonThumbnail.HasFile && !IsImageFileName(Path.GetFileName(fuAmazonThumbnail.FileName))))
+                {
+                    lblAmazonUploadMessage.Text = Localization.GetString("NoThumbnailFile.Text", base.LocalResourceFile);
+                    lblAmazonUploadMessage.CssClass = "sfValidationWarning";
+                    return;
+                }
                 #region Create Subfolder
                 // Create Directory
                 if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text))
@@ -152,8 +159,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (fuAmazonThumbnail.HasFile)
                         {
-                            fuAmazonThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fileName);
-                            uploadPath = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fileName;
+                            fuAmazonThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + Path.GetFileName(fuAmazonThumbnail.FileName));
+                            uploadPath = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + Path.GetFileName(fuAmazonThumbnail.FileName);
                         }
                         else
                         {
@@ -312,10 +319,11 @@ namespace LanraVex.Modules.LanraVexGallery
                     lblAmazonUploadMessage.CssClass = "sfValidationWarning";
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 lblAmazonUploadMessage.Text = Localization.GetString("GenericError.Text", base.LocalResourceFile);
                 lblAmazonUploadMessage.CssClass = "sfValidationWarning";
+                DataAcess.LogException(ex, "btnAmazonVideoUpload_Click", UserId, PortalSettings);
             }
         }
 

@@ -79,14 +79,16 @@ namespace LanraVex.Modules.LanraVexGallery
             string thumb = string.Empty;
             if (this.rblWistiaVideoThumbnail.SelectedValue == StringTable.StringTable.MZWsJDDKp(3422))
             {
-                if (this.fuWistiaUploadThumbnail.HasFile)
+                if (this.fuWistiaUploadThumbnail.HasFile && IsImageFileName(Path.GetFileName(this.fuWistiaUploadThumbnail.FileName)))
                 {
-                    this.fuWistiaUploadThumbnail.SaveAs(this.PortalSettings.HomeDirectoryMapPath.ToString() + StringTable.StringTable.MZWsJDDKp(2394) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2434) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2434) + this.fuWistiaUploadThumbnail.FileName);
-                    thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.MZWsJDDKp(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2542) + this.fuWistiaUploadThumbnail.FileName;
+                    this.fuWistiaUploadThumbnail.SaveAs(this.PortalSettings.HomeDirectoryMapPath.ToString() + StringTable.StringTable.MZWsJDDKp(2394) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2434) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2434) + Path.GetFileName(this.fuWistiaUploadThumbnail.FileName));
+                    thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.MZWsJDDKp(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2542) + Path.GetFileName(this.fuWistiaUploadThumbnail.FileName);
                 }
                 else
                 {
-                    this.lblEVUploadMessage.Text = Localization.GetString(StringTable.StringTable.MZWsJDDKp(3034), this.LocalResourceFile);
+                    this.lblWistiaUploadMessage.Text = Localization.GetString(StringTable.StringTable.MZWsJDDKp(3034), this.LocalResourceFile);
+                    this.lblWistiaUploadMessage.CssClass = "Error";
+                    return;
                 }
             }
             else if (this.rblWistiaVideoThumbnail.SelectedValue == StringTable.StringTable.MZWsJDDKp(3384))
@@ -109,10 +111,11 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 try
                 {
-                    WebClient wc = new WebClient();
-                    thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.MZWsJDDKp(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2542) + theWistiaUploadResult.hashed_id + StringTable.StringTable.MZWsJDDKp(2440);
-                    wc.DownloadFile(theWistiaUploadResult.thumbnail.url, this.Server.MapPath(thumb));
-                    wc.Dispose();
+                    using (WebClient wc = new WebClient())
+                    {
+                        thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.MZWsJDDKp(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2542) + theWistiaUploadResult.hashed_id + StringTable.StringTable.MZWsJDDKp(2440);
+                        wc.DownloadFile(theWistiaUploadResult.thumbnail.url, this.Server.MapPath(thumb));
+                    }
                 }
                 catch
                 {
@@ -131,7 +134,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.MZWsJDDKp(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.MZWsJDDKp(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.MZWsJDDKp(2542) + strFileName;
                 }
             }
-            string WistiaFullCode = StringTable.StringTable.MZWsJDDKp(6666) + theWistiaUploadResult.hashed_id + StringTable.StringTable.MZWsJDDKp(6758) + this.tbWistiaVideoHeight.Text + StringTable.StringTable.MZWsJDDKp(6864) + this.tbWistiaVideoWidth.Text + StringTable.StringTable.MZWsJDDKp(6892) + this.tbWistiaVideoWidth.Text + StringTable.StringTable.MZWsJDDKp(3818) + this.tbWistiaVideoHeight.Text + StringTable.StringTable.MZWsJDDKp(7144);
+            string WistiaFullCode = StringTable.StringTable.MZWsJDDKp(6666) + theWistiaUploadResult.hashed_id + StringTable.StringTable.MZWsJDDKp(6758) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoHeight.Text) + StringTable.StringTable.MZWsJDDKp(6864) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoWidth.Text) + StringTable.StringTable.MZWsJDDKp(6892) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoWidth.Text) + StringTable.StringTable.MZWsJDDKp(3818) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoHeight.Text) + StringTable.StringTable.MZWsJDDKp(7144);
             int intItem = DataAcess.InsertEmbed(base.PortalId, base.ModuleId, base.UserId, Int32.Parse(this.lblSelectedDataKey2.Text), Int32.Parse(this.hfMainSelectedCategory.Value), this.tbWistiaVideoTitle.Text, this.tbWistiaVideoDescription.Text, WistiaFullCode, thumb, StringTable.StringTable.MZWsJDDKp(5704), StringTable.StringTable.MZWsJDDKp(7170) + theWistiaUploadResult.hashed_id, strFileName, embedUrl, StringTable.StringTable.MZWsJDDKp(1358), this.tbWistiaVideoUploadSubstitle.Text);
             DataAcess.UpdateGalleryLastModified(Int32.Parse(this.lblSelectedDataKey2.Text), System.DateTime.UtcNow);
             string strO = string.Empty;
