@@ -53,11 +53,11 @@ namespace LanraVexGallery.Tests
         {
             Page page = site.Open("/Default.aspx?CatID=5").Change("cbSingleImageUploadFilenameAsTitle", "on");
             Assert.Equal("block", page.Display("SIUTitleFeomFilename"));
-            Page done = page.Check("cbSingleImageUploadRemoveExtenzion").Set("rblSingleImageUploadFilenameTitleOptions", "bySentencePlusCapitals")
+            Page done = page.Check("cbSingleImageUploadRemoveExtenzion").Check("cbSinbleImageUploadTitleReplaceMinus").Set("rblSingleImageUploadFilenameTitleOptions", "bySentencePlusCapitals")
                 .Attach("fuImageUpload", "sunset over-the bay.jpg", Jpeg()).Click("btnSingleImageUpload");
 
             Assert.Equal("Your image was uploaded and added to the gallery.", done.Text("lblSingleImageUploadMessage"));
-            DataRow row = Row("Title = 'Sunset Overthe Bay'");
+            DataRow row = Row("Title = 'Sunset Over The Bay'");
             Assert.Equal("/Portals/0/LanraVexGallery/1/5/sunset_over-the_bay.jpg", row["FileUrl"]);
             Assert.Equal("/Portals/0/LanraVexGallery/1/5/thumbs/sunset_over-the_bay.jpg", row["MainThumbUrl"]);
             Assert.Equal("False", row["WaitsForApproval"]);
@@ -122,14 +122,14 @@ namespace LanraVexGallery.Tests
 
             Assert.Equal("Your video was uploaded and added to the gallery.", done.Text("lblSingleVideoUploadMessage"));
             DataRow row = Row("Title = 'Standard clip'");
-            Assert.Equal("/Portals/0/GalleryFiles/1/5/5/myclip-mp4flashWidth=320&flashHeight=320", row["FileUrl"]);
+            Assert.Equal("/Portals/0/GalleryFiles/1/5/5/myclip.mp4flashWidth=320&flashHeight=320", row["FileUrl"]);
             Assert.Equal("/Portals/0/GalleryFiles/1/5/5/video.jpg", row["MainThumbUrl"]);
-            Assert.True(Exists("Portals/0/GalleryFiles/1/5/5/myclip-mp4"));
+            Assert.True(Exists("Portals/0/GalleryFiles/1/5/5/myclip.mp4"));
             Assert.True(Exists((string)row["ThumbnailUrl"]));
 
             videos.Set("tbFlashTitle", "Own thumb clip").Set("rblVideoThumbnailSelect", "1").Attach("fuFlashThumbnail", "cover.jpg", Jpeg())
                 .Attach("fuSingleVideoUpload", "own.mov", Media).Click("btnVideoUpload");
-            Assert.Equal("/Portals/0/GalleryFiles/1/5/5/own-mov_thumb.jpg", Row("Title = 'Own thumb clip'")["MainThumbUrl"]);
+            Assert.Equal("/Portals/0/GalleryFiles/1/5/5/own_thumb.jpg", Row("Title = 'Own thumb clip'")["MainThumbUrl"]);
 
             Assert.StartsWith("The video was not added", videos.Attach("fuSingleVideoUpload", "song.mp3", Media).Click("btnVideoUpload").Text("lblSingleVideoUploadMessage"));
         }

@@ -125,7 +125,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (fuSingleVideoUpload.HasFile)
                 {
                     strVideofilename = fuSingleVideoUpload.FileName.Replace("_", "").Replace(" ", "");
-                    strVideofilename = Regex.Replace(strVideofilename, @"[^0-9a-zA-Z]+", "-");
+                    strVideofilename = Regex.Replace(strVideofilename, @"[^0-9a-zA-Z.]+", "-");
                     string extension = Path.GetExtension(fuSingleVideoUpload.FileName);
                     int fileNo = 1;
                     videofilenameWithoutExtension = Path.GetFileNameWithoutExtension(strVideofilename);
@@ -196,7 +196,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         if (cbVideoUploadFilenameAsTitle.Checked)
                         {
-                            tbFlashTitle.Text = fuSingleVideoUpload.FileName.Replace("_", "").Replace(" ", "");
+                            tbFlashTitle.Text = fuSingleVideoUpload.FileName;
                             if (cbVideoUploadTitleRemoveExtenzion.Checked && tbFlashTitle.Text.Contains("."))
                             {
                                 tbFlashTitle.Text = tbFlashTitle.Text.Substring(0, tbFlashTitle.Text.LastIndexOf("."));
@@ -277,10 +277,11 @@ namespace LanraVex.Modules.LanraVexGallery
                     lblSingleVideoUploadMessage.CssClass = "DNNModuleContentSupportMessage";
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                lblSingleVideoUploadMessage.Text = Localization.GetString("AttachmentUpload.NoFile", LocalResourceFile);
+                lblSingleVideoUploadMessage.Text = Localization.GetString("AttachmentUpload.Error", LocalResourceFile);
                 lblSingleVideoUploadMessage.CssClass = "DNNModuleContentSupportMessage";
+                DataAcess.LogException(ex, "btnVideoUpload_Click", UserId, PortalSettings);
             }
         }
 

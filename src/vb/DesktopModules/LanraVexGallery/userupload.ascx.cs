@@ -169,8 +169,8 @@ namespace LanraVex.Modules.LanraVexGallery
                         string sTitleThreeFirstServer = "";
                         if (cbSingleImageUploadFilenameAsTitle.Checked)
                         {
-                            //take the filename without "_" and "-"
-                            tbImageTitle.Text = fuImageUpload.FileName.Replace("_", "").Replace("-", "");
+                            //take the filename; the options below replace its "_" and "-"
+                            tbImageTitle.Text = fuImageUpload.FileName;
 
                             //check if extenzion is needed removed
                             if (cbSingleImageUploadRemoveExtenzion.Checked)
