@@ -100,13 +100,13 @@ namespace LanraVex.Modules.LanraVexGallery
             }
         }
 
-        /// <summary>As SmartResizeAndCrop, in shades of grey.</summary>
-        public static string SmartResizeAndCropGrayScale(string homeDirectoryMapPath, string homeDirectory, string sourcePath, int thumbId, string thumbName, int width, int height, string saveAsFileName)
+        /// <summary>As SmartResizeAndCrop, in shades of grey, at the quality given (95 if none).</summary>
+        public static string SmartResizeAndCropGrayScale(string homeDirectoryMapPath, string homeDirectory, string sourcePath, int thumbId, string thumbName, int width, int height, string saveAsFileName, int quality = 95)
         {
             using (var source = new Bitmap(sourcePath))
             using (Bitmap thumb = Cover(source, width, height, true))
             {
-                return Save(thumb, homeDirectoryMapPath, homeDirectory, ThumbFolder(thumbId), FileName(sourcePath, saveAsFileName), 95);
+                return Save(thumb, homeDirectoryMapPath, homeDirectory, ThumbFolder(thumbId), FileName(sourcePath, saveAsFileName), quality);
             }
         }
 
@@ -157,7 +157,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     thumb = (bool)row["InColor"]
                         ? SmartResizeAndCrop(homeDirectoryMapPath, homeDirectory, sourcePath, thumbId, name, width, height, "", portalId, false, Convert.ToInt32(row["Quality"]))
-                        : SmartResizeAndCropGrayScale(homeDirectoryMapPath, homeDirectory, sourcePath, thumbId, name, width, height, "");
+                        : SmartResizeAndCropGrayScale(homeDirectoryMapPath, homeDirectory, sourcePath, thumbId, name, width, height, "", Convert.ToInt32(row["Quality"]));
                 }
                 else if ((bool)row["CropVertical"])
                 {
