@@ -55,7 +55,7 @@ namespace LanraVex.Modules.LanraVexGallery.StringTable
             { 7458, "AmazonS3Audio" }
         };
 
-        public static string MZWsJDDKp(int id)
+        public static string GetString(int id)
         {
             return Strings[id];
         }
