@@ -78,17 +78,17 @@ namespace LanraVex.Modules.LanraVexGallery
                     dsThumbs = DataAcess.GetThumbs(Int32.Parse(lblSelectedDataKey2.Text));
                     foreach (DataRow dataRow in dsThumbs.Tables[0].Rows)
                     {
-                        var fActive = int.Parse(dataRow.ItemArray[0].ToString());
+                        var thumbId = int.Parse(dataRow.ItemArray[0].ToString());
                         StandardThumbWidthSetting = Int32.Parse(dataRow.ItemArray[3].ToString());
                         StandardThumbHeightSetting = Int32.Parse(dataRow.ItemArray[4].ToString());
-                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), Int32.Parse(dataRow.ItemArray[0].ToString()), dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
+                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), thumbId, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         if ((bool)dataRow.ItemArray[8]) //IsCroppedVertical
                         {
-                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
+                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), thumbId, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                         if ((bool)dataRow.ItemArray[9])
                         {
-                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
+                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), thumbId, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                     }
 
@@ -127,7 +127,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                     }
                     FileInfo info = new FileInfo(Server.MapPath(msgFilenVonFile));
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbAudioTitle.Text, tbAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", ".mp3", ViewState["ApproveMedia"] as String, "", info.Length, "");
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbAudioTitle.Text, tbAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, msgThumb, "", ".mp3", ViewState["ApproveMedia"] as String, "", info.Length, "");
                     DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
 
@@ -218,17 +218,17 @@ namespace LanraVex.Modules.LanraVexGallery
                     dsThumbs = DataAcess.GetThumbs(Int32.Parse(lblSelectedDataKey2.Text));
                     foreach (DataRow dataRow in dsThumbs.Tables[0].Rows)
                     {
-                        var fActive = int.Parse(dataRow.ItemArray[0].ToString());
+                        var thumbId = int.Parse(dataRow.ItemArray[0].ToString());
                         StandardThumbWidthSetting = Int32.Parse(dataRow.ItemArray[3].ToString());
                         StandardThumbHeightSetting = Int32.Parse(dataRow.ItemArray[4].ToString());
-                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), Int32.Parse(dataRow.ItemArray[0].ToString()), dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
+                        msgThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), thumbId, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         if ((bool)dataRow.ItemArray[8]) //IsCroppedVertical
                         {
-                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
+                            msgThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), thumbId, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                         if ((bool)dataRow.ItemArray[9])
                         {
-                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), fActive, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
+                            msgThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(PictureThumbPath), thumbId, dataRow.ItemArray[2].ToString(), StandardThumbWidthSetting, StandardThumbHeightSetting, "", Convert.ToInt32(dataRow["PortalId"]), false, 95);
                         }
                     }
 
@@ -271,7 +271,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
                     FileInfo info = new FileInfo(Server.MapPath(msgFilenVonFile));
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbMultiAudioTitle.Text, tbMultiAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, (string)msgThumb, "", ".mp3", ViewState["ApproveMedia"] as String, "", info.Length, "");
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, Int32.Parse(lblSelectedDataKey2.Text), Int32.Parse(hfMainSelectedCategory.Value), tbMultiAudioTitle.Text, tbMultiAudioDescription.Text, msgFilenVonFile, PictureThumbPath, "", msgFilenVonFile, msgThumb, "", ".mp3", ViewState["ApproveMedia"] as String, "", info.Length, "");
                     DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
                     if (ViewState["ApproveMedia"] as String == "True")

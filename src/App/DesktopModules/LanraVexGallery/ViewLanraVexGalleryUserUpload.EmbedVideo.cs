@@ -32,7 +32,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             string thumbpath = "";
             string videoTitle = "";
-            string vecVideoEmbedType = "";
+            string videoEmbedType = "";
             try
             {
                 lblEVUploadMessage.Visible = true;
@@ -95,7 +95,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     tbVideoEmbedCode.Text = tbVideoEmbedCode.Text.Insert(tbVideoEmbedCode.Text.IndexOf("<iframe"), "<div class=" + "\"videoWrapper\"" + ">");
                                 }
 
-                                vecVideoEmbedType = "Youtube video";
+                                videoEmbedType = "Youtube video";
                                 videoEmbedCodeText = tbVideoEmbedCode.Text;
 
                                 if (rblEmbedVideoThumbnail.SelectedValue == "useCustomImage")
@@ -121,7 +121,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
                                     wc.Dispose();
-                                    vecVideoEmbedType = "Youtube video";
+                                    videoEmbedType = "Youtube video";
                                     videoTitle = videoTitle + ".jpg";
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useYoutubeThumb")
@@ -173,7 +173,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                             thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                             wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
                                             wc.Dispose();
-                                            vecVideoEmbedType = "Youtube video";
+                                            videoEmbedType = "Youtube video";
                                             videoTitle = videoTitle + ".jpg";
 
                                         }
@@ -209,7 +209,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                             thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                             wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
                                             wc.Dispose();
-                                            vecVideoEmbedType = "Youtube video";
+                                            videoEmbedType = "Youtube video";
                                             videoTitle = videoTitle + ".jpg";
 
                                         }
@@ -228,7 +228,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 string VideoEmbedID = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.LastIndexOf("/") + 1);
                                 tbVideoEmbedCode.Text = videoEmbedCode + "<iframe width=" + "\"" + HttpUtility.HtmlAttributeEncode(tbEmbedVideoWidth.Text) + "\"" + "height=" + "\"" + HttpUtility.HtmlAttributeEncode(tbEmbedVideoHeight.Text) + "\"" + "src=" + "\"" + "https://player.vimeo.com/video/" + VideoEmbedID + "\"" + "frameborder=" + "\"" + "0" + "\"" + "allowfullscreen></iframe>";
-                                vecVideoEmbedType = "Vimeo Video";
+                                videoEmbedType = "Vimeo Video";
                                 videoEmbedCodeText = tbVideoEmbedCode.Text;
 
                                 if (rblEmbedVideoThumbnail.SelectedValue == "useCustomImage")
@@ -254,7 +254,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     thumbpath = PortalSettings.HomeDirectory.ToString() + "userupload" + "/" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + videoTitle + ".jpg";
                                     wc.DownloadFile(Server.MapPath(MediaPathAdd), GalleryFilePath);
                                     wc.Dispose();
-                                    vecVideoEmbedType = "Vimeo Video";
+                                    videoEmbedType = "Vimeo Video";
                                     videoTitle = videoTitle + ".jpg";
                                 }
                                 else if (rblEmbedVideoThumbnail.SelectedValue == "useYoutubeThumb")
@@ -289,7 +289,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         else if (rblEmbedVideoSourceSelect.SelectedValue == "Interview")
                         {
-                            vecVideoEmbedType = "Interview";
+                            videoEmbedType = "Interview";
                             if (tbVideoEmbedCode.Text.Contains("window._ICtoggleDescriptionFlag"))
                             {
                                 string videoURL = tbVideoEmbedCode.Text.Substring(tbVideoEmbedCode.Text.IndexOf("items[i]") + 7);
@@ -394,7 +394,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         else if (rblEmbedVideoSourceSelect.SelectedValue == "Other")
                         {
-                            vecVideoEmbedType = "Other";
+                            videoEmbedType = "Other";
                             if (rblEmbedVideoThumbnail.SelectedValue == "useCustomImage")
                             {
                                 if (fuEmbedAddThumb.HasFile)
@@ -443,56 +443,55 @@ namespace LanraVex.Modules.LanraVexGallery
                             int thumbWidth = ThumbWidth;
                             int thumbHeight = ThumbHeight;
                             DataSet objResoultDS = new DataSet();
-                            string vecThumb = thumbpath;
 
                             objResoultDS = DataAcess.GetThumbs(int.Parse((this.lblSelectedDataKey2.Text)));
                             foreach (DataRow dr in objResoultDS.Tables[0].Rows)
                             {
-                                string vec767683uploadPath = "";
-                                string vec767683homeDir = "";
+                                string homeDirectory = "";
+                                string homeDirectoryMapPath = "";
                                 if (Convert.ToInt32(dr["PortalId"]) != this.PortalId)
                                 {
-                                    PortalInfo objfid = (new PortalController()).GetPortal(Convert.ToInt32(dr["PortalId"]));
-                                    vec767683uploadPath = "/" + objfid.HomeDirectory + "/";
-                                    vec767683homeDir = objfid.HomeDirectoryMapPath;
+                                    PortalInfo portal = (new PortalController()).GetPortal(Convert.ToInt32(dr["PortalId"]));
+                                    homeDirectory = "/" + portal.HomeDirectory + "/";
+                                    homeDirectoryMapPath = portal.HomeDirectoryMapPath;
                                 }
                                 else
                                 {
-                                    vec767683uploadPath = this.PortalSettings.HomeDirectory;
-                                    vec767683homeDir = this.PortalSettings.HomeDirectoryMapPath;
+                                    homeDirectory = this.PortalSettings.HomeDirectory;
+                                    homeDirectoryMapPath = this.PortalSettings.HomeDirectoryMapPath;
                                 }
 
                                 int intThumbId = Int32.Parse(dr.ItemArray[0].ToString());
                                 thumbWidth = Int32.Parse(dr.ItemArray[3].ToString());
                                 thumbHeight = Int32.Parse(dr.ItemArray[4].ToString());
 
-                                videoTitle = ImageCreation.GenerateViewerThumb(vec767683homeDir, vec767683uploadPath, Server.MapPath(vecThumb), Int32.Parse(dr.ItemArray[0].ToString()), dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                videoTitle = ImageCreation.GenerateViewerThumb(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
 
                                 if ((bool)dr.ItemArray[8])
                                 {
-                                    videoTitle = ImageCreation.CropVerticalImage(vec767683homeDir, vec767683uploadPath, Server.MapPath(vecThumb), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                    videoTitle = ImageCreation.CropVerticalImage(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                 }
 
                                 if ((bool)dr.ItemArray[9])
                                 {
                                     if ((dr.ItemArray[13].ToString() != "") && (dr.ItemArray[13].ToString() == "False"))
                                     {
-                                        videoTitle = ImageCreation.SmartResizeAndCropGrayScale(vec767683homeDir, vec767683uploadPath, Server.MapPath(vecThumb), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "");
+                                        videoTitle = ImageCreation.SmartResizeAndCropGrayScale(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "");
                                     }
                                     else
                                     {
-                                        videoTitle = ImageCreation.SmartResizeAndCrop(vec767683homeDir, vec767683uploadPath, Server.MapPath(vecThumb), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                        videoTitle = ImageCreation.SmartResizeAndCrop(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                     }
                                 }
 
                                 if (((dr.ItemArray[2].ToString() == "image") && (dr.ItemArray[9].ToString() == "True")) && (dr.ItemArray[8].ToString() == "True"))
                                 {
-                                    videoTitle = ImageCreation.GenerateViewerThumbSSTN(vec767683homeDir, vec767683uploadPath, Server.MapPath(vecThumb), Int32.Parse(dr.ItemArray[0].ToString()), dr.ItemArray[2].ToString(), Int32.Parse(dr.ItemArray[5].ToString()), Int32.Parse(dr.ItemArray[6].ToString()), false, System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                    videoTitle = ImageCreation.GenerateViewerThumbSSTN(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), Int32.Parse(dr.ItemArray[5].ToString()), Int32.Parse(dr.ItemArray[6].ToString()), false, System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                 }
 
-                                if ((dr.ItemArray[2].ToString() == "image") && (dr.ItemArray[8].ToString() == "False") && (ImageCreation.CheckForVertical(Server.MapPath(vecThumb)) == "Vertical"))
+                                if ((dr.ItemArray[2].ToString() == "image") && (dr.ItemArray[8].ToString() == "False") && (ImageCreation.CheckForVertical(Server.MapPath(thumbpath)) == "Vertical"))
                                 {
-                                    videoTitle = ImageCreation.GenerateViewerThumbSSTN(vec767683homeDir, vec767683uploadPath, Server.MapPath(vecThumb), Int32.Parse(dr.ItemArray[0].ToString()), dr.ItemArray[2].ToString(), Int32.Parse(dr.ItemArray[5].ToString()), Int32.Parse(dr.ItemArray[6].ToString()), false, System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                    videoTitle = ImageCreation.GenerateViewerThumbSSTN(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), Int32.Parse(dr.ItemArray[5].ToString()), Int32.Parse(dr.ItemArray[6].ToString()), false, System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                 }
                             }
                         }
@@ -505,51 +504,51 @@ namespace LanraVex.Modules.LanraVexGallery
 
                             foreach (DataRow dr in objResoultDS.Tables[0].Rows)
                             {
-                                string vec767683uploadPath = "";
-                                string vec767683homeDir = "";
+                                string homeDirectory = "";
+                                string homeDirectoryMapPath = "";
                                 if (Convert.ToInt32(dr["PortalId"]) != this.PortalId)
                                 {
-                                    PortalInfo objfid = (new PortalController()).GetPortal(Convert.ToInt32(dr["PortalId"]));
-                                    vec767683uploadPath = "/" + objfid.HomeDirectory + "/";
-                                    vec767683homeDir = objfid.HomeDirectoryMapPath;
+                                    PortalInfo portal = (new PortalController()).GetPortal(Convert.ToInt32(dr["PortalId"]));
+                                    homeDirectory = "/" + portal.HomeDirectory + "/";
+                                    homeDirectoryMapPath = portal.HomeDirectoryMapPath;
                                 }
                                 else
                                 {
-                                    vec767683uploadPath = this.PortalSettings.HomeDirectory;
-                                    vec767683homeDir = this.PortalSettings.HomeDirectoryMapPath;
+                                    homeDirectory = this.PortalSettings.HomeDirectory;
+                                    homeDirectoryMapPath = this.PortalSettings.HomeDirectoryMapPath;
                                 }
 
                                 int intThumbId = Int32.Parse(dr.ItemArray[0].ToString());
                                 thumbWidth = Int32.Parse(dr.ItemArray[3].ToString());
                                 thumbHeight = Int32.Parse(dr.ItemArray[4].ToString());
-                                videoTitle = ImageCreation.GenerateViewerThumb(vec767683homeDir, vec767683uploadPath, Server.MapPath(thumbpath), Int32.Parse(dr.ItemArray[0].ToString()), dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                videoTitle = ImageCreation.GenerateViewerThumb(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
 
                                 if ((bool)dr.ItemArray[8])
                                 {
-                                    videoTitle = ImageCreation.CropVerticalImage(vec767683homeDir, vec767683uploadPath, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                    videoTitle = ImageCreation.CropVerticalImage(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                 }
 
                                 if ((bool)dr.ItemArray[9])
                                 {
                                     if ((dr.ItemArray[13].ToString() != "") && (dr.ItemArray[13].ToString() == "False"))
                                     {
-                                        videoTitle = ImageCreation.SmartResizeAndCropGrayScale(vec767683homeDir, vec767683uploadPath, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "");
+                                        videoTitle = ImageCreation.SmartResizeAndCropGrayScale(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "");
                                     }
                                     else
                                     {
-                                        videoTitle = ImageCreation.SmartResizeAndCrop(vec767683homeDir, vec767683uploadPath, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                        videoTitle = ImageCreation.SmartResizeAndCrop(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), thumbWidth, thumbHeight, "", System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                     }
                                 }
 
                                 if (dr.ItemArray[7].ToString() == "Links and Embedded Video's only" || dr.ItemArray[2].ToString() == "image")
                                 {
-                                    ImageCreation.SmartResizeAndCrop(vec767683homeDir, vec767683uploadPath, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), Int32.Parse(dr.ItemArray[5].ToString()), Int32.Parse(dr.ItemArray[6].ToString()), "Circle", System.Convert.ToInt32(dr["PortalId"]), false, 95);
+                                    ImageCreation.SmartResizeAndCrop(homeDirectoryMapPath, homeDirectory, Server.MapPath(thumbpath), intThumbId, dr.ItemArray[2].ToString(), Int32.Parse(dr.ItemArray[5].ToString()), Int32.Parse(dr.ItemArray[6].ToString()), "Circle", System.Convert.ToInt32(dr["PortalId"]), false, 95);
                                 }
                             }
                         }
 
                         //Insert Embed Video 
-                        DataAcess.InsertEmbed(this.PortalId, this.ModuleId, this.UserId, int.Parse(this.lblSelectedDataKey2.Text), int.Parse(this.hfMainSelectedCategory.Value), this.tbFlashEmbedTitle.Text, this.tbFlashEmbedDescription.Text, videoEmbedCodeText, thumbpath, "0", tbEmbedVideoURL.Text, videoTitle, vecVideoEmbedType, this.ViewState["ApproveMedia"] as string, "");
+                        DataAcess.InsertEmbed(this.PortalId, this.ModuleId, this.UserId, int.Parse(this.lblSelectedDataKey2.Text), int.Parse(this.hfMainSelectedCategory.Value), this.tbFlashEmbedTitle.Text, this.tbFlashEmbedDescription.Text, videoEmbedCodeText, thumbpath, "0", tbEmbedVideoURL.Text, videoTitle, videoEmbedType, this.ViewState["ApproveMedia"] as string, "");
                        
                         // Update Gallery Modified Date
                         DataAcess.UpdateGalleryLastModified(Int32.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
