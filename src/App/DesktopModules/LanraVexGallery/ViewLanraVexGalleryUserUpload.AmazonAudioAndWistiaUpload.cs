@@ -38,7 +38,6 @@ namespace LanraVex.Modules.LanraVexGallery
                                                         lblSelectedDataKey2.Text);
                 }
 
-                string audioFileSource = tbAmazonAudioURL.Text.Substring(tbAmazonAudioURL.Text.LastIndexOf('/') + 1);
                 string fileExtension = Path.GetExtension(tbAmazonAudioURL.Text);
 
                 if (fileExtension.ToLower() == ".mp3")
@@ -264,7 +263,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     sb.AppendFormat("Content-Disposition: form-data; name=\"file\"; filename=\"{0}\"\r\n", fuWistiaVideoFileInput.PostedFile.FileName);
                     sb.Append("Content-Type: \"application/octet-stream\"\r\n");
                     sb.Append("\r\n");
-                    byte[] tmp1 = null;
+                    byte[] postData = null;
                     using (var memStream = new MemoryStream())
                     {
                         var tmp = Encoding.UTF8.GetBytes(sb.ToString());
@@ -280,7 +279,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         tmp = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--");
                         memStream.Write(tmp, 0, tmp.Length);
-                        tmp1 = memStream.ToArray();
+                        postData = memStream.ToArray();
                     }
 
                     ServicePointManager.Expect100Continue = false;
@@ -294,12 +293,12 @@ namespace LanraVex.Modules.LanraVexGallery
                     request.Expect = string.Empty;
                     request.Headers.Clear();
                     request.ContentType = "multipart/form-data; boundary=" + boundary;
-                    request.ContentLength = tmp1.Length;
+                    request.ContentLength = postData.Length;
 
                     //Send the file to Wistia
                     Stream requestStream = request.GetRequestStream();
 
-                    requestStream.Write(tmp1, 0, tmp1.Length);
+                    requestStream.Write(postData, 0, postData.Length);
                     requestStream.Flush();
                     requestStream.Close();
 

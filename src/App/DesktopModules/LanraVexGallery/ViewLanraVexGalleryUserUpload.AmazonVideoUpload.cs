@@ -97,7 +97,6 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             string videoType = "External MP4";
             string HDType = "False";
-            string AudioType = "False";
             try
             {
                 if (!IsNumericFolderName(hfMainSelectedCategory.Value) || !IsNumericFolderName(lblSelectedDataKey2.Text)
@@ -115,23 +114,16 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
                 #endregion
 
-                #region Grab Filename from URL
-                string fileName = tbAmazonVideoURL.Text.Substring(tbAmazonVideoURL.Text.LastIndexOf('/') + 1);
-                #endregion
-
                 #region AudioType
                 string extension = System.IO.Path.GetExtension(tbAmazonVideoURL.Text);
                 if (extension.ToLower() == ".mp4" || extension.ToLower() == ".wmv" || extension.ToLower() == ".ogg" ||
                     extension.ToLower() == ".flv" || extension.ToLower() == ".webm")
                 {
-                    AudioType = extension;
-
                     #endregion
 
                     #region HDVideoTest
 
-                    string EXTvideo = System.IO.Path.GetExtension(tbAmazonVideoURL.Text);
-                    if (EXTvideo.ToLower() == ".flv" | extension.ToLower() == ".mp4")
+                    if (extension.ToLower() == ".flv" | extension.ToLower() == ".mp4")
                     {
                         HDType = "True";
                     }
@@ -149,7 +141,6 @@ namespace LanraVex.Modules.LanraVexGallery
                     #endregion
 
                     string uploadPath = base.ControlPath + "siteart/galleryVidIcon.png";
-                    string sfKURL = tbAmazonVideoURL.Text;
                     #region UpdateDefaultThumb
                     if (rblAmazonVideoThumbnailSelect.SelectedValue == "Standard")
                     {
@@ -182,7 +173,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     ds = DataAcess.GetThumbs(int.Parse(lblSelectedDataKey2.Text));
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        int ApsID = int.Parse(dr.ItemArray[0].ToString());
+                        int thumbId = int.Parse(dr.ItemArray[0].ToString());
 
 
 
@@ -193,13 +184,13 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         myThumb = ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath,
                             PortalSettings.HomeDirectory, Server.MapPath(uploadPath),
-                           int.Parse(dr.ItemArray[0].ToString()),      //aps item id
+                            thumbId,    //ID 
                             dr.ItemArray[2].ToString(),    //name
                             newWidth,    //width
                             newHeight,   //height
                             String.Empty, //save as filename 
-                            Convert.ToInt32(dr["PortalId"]), //dotnet nuke file id
-                            false,  //daveAsFile
+                            Convert.ToInt32(dr["PortalId"]), //portal id
+                            false,  //saveAsFile
                             95);   //resize quality (0 worst, 100 best)
 
                         if ((bool)dr.ItemArray[8] == true)
@@ -207,13 +198,13 @@ namespace LanraVex.Modules.LanraVexGallery
                             #region Crop Vertical 
                             myThumb = ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath,
                                 PortalSettings.HomeDirectory, Server.MapPath(uploadPath),
-                                ApsID,    //ID 
+                                thumbId,    //ID 
                                 dr.ItemArray[2].ToString(),    //name
                                 newWidth,    //width
                                 newHeight,   //height
                                 String.Empty, //save as filename 
-                                Convert.ToInt32(dr["PortalId"]), //dotnet nuke file id
-                                false,  //daveAsFile
+                                Convert.ToInt32(dr["PortalId"]), //portal id
+                                false,  //saveAsFile
                                 95);   //resize quality (0 worst, 100 best)
                             #endregion
                         }
@@ -222,13 +213,13 @@ namespace LanraVex.Modules.LanraVexGallery
                             #region MyCrop 
                             myThumb = ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath,
                                 PortalSettings.HomeDirectory, Server.MapPath(uploadPath),
-                                ApsID,    //ID 
+                                thumbId,    //ID 
                                 dr.ItemArray[2].ToString(),    //name
                                 newWidth,    //width
                                 newHeight,   //height
                                 String.Empty, //save as filename 
-                                Convert.ToInt32(dr["PortalId"]), //dotnet nuke file id
-                                false,  //daveAsFile
+                                Convert.ToInt32(dr["PortalId"]), //portal id
+                                false,  //saveAsFile
                                 95);   //resize quality (0 worst, 100 best)
                             #endregion
                         }
@@ -279,18 +270,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     #endregion
                     #region getFileSize
                     #endregion
-                    #region SetData
-                    int pid = PortalId;
-                    int ModId = ModuleId;
-                    int UID = UserId;
-                    int itmID = int.Parse(lblSelectedDataKey2.Text);
-                    int catID = int.Parse(hfMainSelectedCategory.Value);
-                    string createTitle = tbAmazonVideoTitle.Text;
-                    string createDescription = tbAmazonVideoDescription.Text;
-                    #endregion
-
                     #region InsertData
-                    DataAcess.InsertVideoAudioMediaDataIntoGallery(pid, ModId, UID, itmID, catID, createTitle, createDescription, sfKURL + "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, uploadPath, videoType, "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, myThumb, HDType, AudioType, this.ViewState["ApproveMedia"] as string, "", 0, ""); //add the picture to the database 
+                    DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbAmazonVideoTitle.Text, tbAmazonVideoDescription.Text, tbAmazonVideoURL.Text + "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, uploadPath, videoType, "WIDTH: " + tbAmazonVideoWidth.Text + " and HEIGHT: " + tbAmazonVideoHeight.Text, myThumb, HDType, extension, this.ViewState["ApproveMedia"] as string, "", 0, ""); //add the picture to the database 
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
                     #endregion
                     #region HTML Change Thumbnail Panel
