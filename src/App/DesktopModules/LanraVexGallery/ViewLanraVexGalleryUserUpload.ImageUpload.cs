@@ -99,8 +99,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                                 + imageFileName;
                         
                         #region Exif Metadata for image
-                        float imageLatitudeLongitude = 0;
-                        float imageLatitudeLongitudeRef = 0;
+                        float imageLatitude = 0;
+                        float imageLongitude = 0;
 
                         string imageExifMetadata = string.Empty;
 
@@ -120,8 +120,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 if (lat.Length == 3 && lon.Length == 3)
                                 {
-                                    imageLatitudeLongitude = MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(lat[0]), double.Parse(lat[1]), double.Parse(lat[2]), exif.GPSLatitudeRef);
-                                    imageLatitudeLongitudeRef = MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(lon[0]), double.Parse(lon[1]), double.Parse(lon[2]), exif.GPSLongitudeRef);
+                                    imageLatitude = MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(lat[0]), double.Parse(lat[1]), double.Parse(lat[2]), exif.GPSLatitudeRef);
+                                    imageLongitude = MapsManipulation.ConvertDegreeAngleToDouble(double.Parse(lon[0]), double.Parse(lon[1]), double.Parse(lon[2]), exif.GPSLongitudeRef);
                                 }
                             }
                         }
@@ -164,9 +164,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         //added for titile, description and metadata
 
                         //check if media title and metadata are from filename
-                        string sTitleThreeFirstLocals = "";
-                        string sTitleFourLastLocals = "";
-                        string sTitleThreeFirstServer = "";
+                        string thumbList = "";
+                        string thumbnailUrl = "";
+                        string previewUrl = "";
                         if (cbSingleImageUploadFilenameAsTitle.Checked)
                         {
                             //take the filename; the options below replace its "_" and "-"
@@ -230,11 +230,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                         int.Parse(this.hfMainSelectedCategory.Value),
                                         this.tbImageTitle.Text, this.tbImageDescription.Text,
                                         this.lblFileName.Text, localImageUploadedPath,
-                                        "SingleUpload", sTitleFourLastLocals, sTitleThreeFirstServer,
+                                        "SingleUpload", thumbnailUrl, previewUrl,
                                         "", fileExtension, this.tbSIImageUrl.Text, ViewState["ApproveMedia"] as string,
-                                        sTitleThreeFirstLocals, "", null,
+                                        thumbList, "", null,
                                         imageFileInfo.Length,
-                                        imageExifMetadata, imageLatitudeLongitude, imageLatitudeLongitudeRef, "");
+                                        imageExifMetadata, imageLatitude, imageLongitude, "");
 
                         //update main gallery lastmodified
                         DataAcess.UpdateGalleryLastModified(int.Parse(this.lblSelectedDataKey2.Text), DateTime.UtcNow);
@@ -252,9 +252,9 @@ namespace LanraVex.Modules.LanraVexGallery
                                                                 int.Parse(this.lblSelectedDataKey2.Text),
                                                                 imageId,
                                                                 this.lblFileName.Text,
-                                                                out sTitleThreeFirstLocals,
-                                                                out sTitleFourLastLocals,
-                                                                out sTitleThreeFirstServer);
+                                                                out thumbList,
+                                                                out thumbnailUrl,
+                                                                out previewUrl);
                         #endregion //allow resize option to created the real thumbs after the main image is uploaded
 
                         this.tbImageTitle.Text = "";
@@ -410,17 +410,17 @@ namespace LanraVex.Modules.LanraVexGallery
             if (!this.IsPostBack)
             {
                 DirectoryInfo dirInfo = new DirectoryInfo(Server.MapPath(this.ControlPath) + "PlayButton\\");
-                FileInfo[] filesLo = dirInfo.GetFiles("*");
+                FileInfo[] files = dirInfo.GetFiles("*");
 
                 this.ddlAUSelectSTandThumb.Items.Clear();
-                foreach (FileInfo fileLo in filesLo)
+                foreach (FileInfo file in files)
                 {
                     //remove files that are not images!
-                    if (fileLo.Extension.ToLower() == ".jpg"
-                        || fileLo.Extension.ToLower() == ".png"
-                        || fileLo.Extension.ToLower() == ".gif")
+                    if (file.Extension.ToLower() == ".jpg"
+                        || file.Extension.ToLower() == ".png"
+                        || file.Extension.ToLower() == ".gif")
                     {
-                        this.ddlAUSelectSTandThumb.Items.Add(new ListItem(fileLo.Name, fileLo.Name));
+                        this.ddlAUSelectSTandThumb.Items.Add(new ListItem(file.Name, file.Name));
                     }
                 }
             }

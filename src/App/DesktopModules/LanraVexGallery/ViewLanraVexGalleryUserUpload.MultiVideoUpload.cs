@@ -34,24 +34,23 @@ namespace LanraVex.Modules.LanraVexGallery
                 System.IO.Directory.CreateDirectory(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text);
             }
             string appRelativeVirtualPath = "";
-            DirectoryInfo ddi = new DirectoryInfo(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/");
-            FileInfo[] aui = ddi.GetFiles(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_*.*");
-            foreach (FileInfo biFI in aui)
+            DirectoryInfo tempDirectory = new DirectoryInfo(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/");
+            FileInfo[] files = tempDirectory.GetFiles(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_*.*");
+            foreach (FileInfo file in files)
             {
-                string extenze = System.IO.Path.GetExtension(biFI.Name);
+                string extenze = System.IO.Path.GetExtension(file.Name);
                 if (extenze.ToLower() == ".swf" || extenze.ToLower() == ".flv" || extenze.ToLower() == ".mp4" || extenze.ToLower() == ".m4v" || extenze.ToLower() == ".f4v")
                 {
-                    string fileNewName2 = string.Empty;
+                    string fileNewName = string.Empty;
 
-                    string fileX = biFI.Name.Replace("OFL-" + "4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
+                    string fileX = file.Name.Replace("OFL-" + "4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
 
-                    fileNewName2 = (fileX.Replace(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_", "")).Replace("OFL-4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
-                    string SciezkaDodatkowaGoraLewo = "";
+                    fileNewName = (fileX.Replace(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_", "")).Replace("OFL-4-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-", "");
+                    string additionalPath = "";
                     string extenze2 = extenze;
-                    string extenzeOfFile = System.IO.Path.GetExtension(biFI.Name);
-                    if (extenzeOfFile.ToLower() == ".m4v" || extenze.ToLower() == ".swf")
+                    if (extenze.ToLower() == ".m4v" || extenze.ToLower() == ".swf")
                     {
-                        SciezkaDodatkowaGoraLewo = "UsersFiles/";
+                        additionalPath = "UsersFiles/";
                     }
 
                     if (tbMultiFlashWidth.Text == "")
@@ -64,31 +63,30 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     GalleryVideoThumbnailPath = base.ControlPath + "RalbetroIncludes/gallery/placeholders/flashVideo.jpg";
                     int i = 1;
-                    string newName61 = System.IO.Path.GetFileNameWithoutExtension(fileNewName2);
-                    while (System.IO.File.Exists(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + fileNewName2))
+                    string nameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(fileNewName);
+                    while (System.IO.File.Exists(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + fileNewName))
                     {
-                        fileNewName2 = newName61 + i.ToString() + extenze;
+                        fileNewName = nameWithoutExtension + i.ToString() + extenze;
                         i++;
                     }
 
-                    System.IO.File.Copy(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/" + biFI.Name, base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + fileNewName2);
+                    System.IO.File.Copy(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/" + file.Name, base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + fileNewName);
                     string FilePath;
-                    FilePath = base.PortalSettings.HomeDirectory.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fileNewName2;
+                    FilePath = base.PortalSettings.HomeDirectory.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + fileNewName;
                     if (rblMultiVideoThumbnailSelect.SelectedValue == "Select")
                     {
                         GalleryVideoThumbnailPath = base.ControlPath + "siteart/" + ddlMultiVUThumbSelect.SelectedItem.Text;
                          i = 1;
-                        string name_thumb2 = ddlMultiVUThumbSelect.SelectedItem.Text;
-                        newName61 = System.IO.Path.GetFileNameWithoutExtension(name_thumb2);
-                        extenze = System.IO.Path.GetExtension(name_thumb2);
-                        while (System.IO.File.Exists(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + name_thumb2))
+                        string thumbName = ddlMultiVUThumbSelect.SelectedItem.Text;
+                        nameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(thumbName);
+                        extenze = System.IO.Path.GetExtension(thumbName);
+                        while (System.IO.File.Exists(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + thumbName))
                         {
-                            name_thumb2 = newName61 + i.ToString() + extenze;
+                            thumbName = nameWithoutExtension + i.ToString() + extenze;
                             i++;
                         }
-                        string AdressPath = Server.MapPath(GalleryVideoThumbnailPath);
-                        System.IO.File.Copy(AdressPath, base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + name_thumb2);
-                        GalleryVideoThumbnailPath = base.PortalSettings.HomeDirectory.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + name_thumb2;
+                        System.IO.File.Copy(Server.MapPath(GalleryVideoThumbnailPath), base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + thumbName);
+                        GalleryVideoThumbnailPath = base.PortalSettings.HomeDirectory.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + "/" + lblSelectedDataKey2.Text + "/" + thumbName;
                     }
                     else if (rblMultiVideoThumbnailSelect.SelectedValue == "Upload")
                     {
@@ -97,10 +95,10 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (thumbExtension == ".jpg" || thumbExtension == ".jpeg" || thumbExtension == ".png")
                         {
                             i = 1;
-                            newName61 = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
+                            nameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
                             while (System.IO.File.Exists(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + thumbFileName))
                             {
-                                thumbFileName = newName61 + i.ToString() + thumbExtension;
+                                thumbFileName = nameWithoutExtension + i.ToString() + thumbExtension;
                                 i++;
                             }
                             fuMultiFlashThumbnail.SaveAs(base.PortalSettings.HomeDirectoryMapPath.ToString() + "OFL" + "-" + DNNGalleryUtil.getVersion(int.Parse(hfMainSelectedCategory.Value)) + "-" + hfMainSelectedCategory.Value + @"\" + lblSelectedDataKey2.Text + @"\" + thumbFileName);
@@ -109,7 +107,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     if (cbMultiVideoUploadFilenameAsTitle.Checked == true)
                     {
-                        tbMultiFlashTitle.Text = fileNewName2;
+                        tbMultiFlashTitle.Text = fileNewName;
                         if (cbMultiVideoUploadTitleRemoveExtenzion.Checked == true && tbMultiFlashTitle.Text.Contains("."))
                         {
                             tbMultiFlashTitle.Text = tbMultiFlashTitle.Text.Substring(0, tbMultiFlashTitle.Text.LastIndexOf("."));
@@ -146,9 +144,9 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         GalleryImageThumbPath = GalleryImageThumbPath.Substring(GalleryImageThumbPath.LastIndexOf("/") + 1);
                     }
-                    int editingImageRecordId = DataAcess.InsertVideoAudioMediaDataIntoGallery(base.PortalId, base.ModuleId, base.UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiFlashTitle.Text, tbMultiFlashDescription.Text, FilePath + "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryVideoThumbnailPath, appRelativeVirtualPath, "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryImageThumbPath, SciezkaDodatkowaGoraLewo, extenze2, ViewState["ApproveMedia"] as string, "", fi.Length, "");
+                    int mediaId = DataAcess.InsertVideoAudioMediaDataIntoGallery(base.PortalId, base.ModuleId, base.UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbMultiFlashTitle.Text, tbMultiFlashDescription.Text, FilePath + "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryVideoThumbnailPath, appRelativeVirtualPath, "" + tbMultiFlashWidth.Text + "" + tbMultiFlashHeight.Text, GalleryImageThumbPath, additionalPath, extenze2, ViewState["ApproveMedia"] as string, "", fi.Length, "");
 
-                    ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(lblSelectedDataKey2.Text), editingImageRecordId, GalleryVideoThumbnailPath, out GalleryImageLightboxURL, out GalleryVideoThumbnailPath, out GalleryImageURL);
+                    ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(lblSelectedDataKey2.Text), mediaId, GalleryVideoThumbnailPath, out GalleryImageLightboxURL, out GalleryVideoThumbnailPath, out GalleryImageURL);
                     DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
                     if (ViewState["ApproveMedia"] as string == "True")
@@ -162,7 +160,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         lblMultiVideoUploadMessage.CssClass = "dnnFormMessage dnnFormSuccess";
                     }
                 }
-                System.IO.File.Delete(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/" + biFI.Name);
+                System.IO.File.Delete(base.PortalSettings.HomeDirectoryMapPath.ToString() + "UsersFiles/" + file.Name);
             }
             tbMultiFlashDescription.Text = "";
             tbMultiFlashTitle.Text = "";
@@ -173,14 +171,14 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             if (!IsPostBack)
             {
-                DirectoryInfo biDirectoryInfo = new DirectoryInfo(Server.MapPath(base.ControlPath) + @"\" + "RalbetroIncludes" + @"\" + "placeholders" + @"\");
-                FileInfo[] aui = biDirectoryInfo.GetFiles("*.*");
+                DirectoryInfo directory = new DirectoryInfo(Server.MapPath(base.ControlPath) + @"\" + "RalbetroIncludes" + @"\" + "placeholders" + @"\");
+                FileInfo[] files = directory.GetFiles("*.*");
                 ddlMultiAUSelectSTandThumb.Items.Clear();
-                foreach (FileInfo ao in aui)
+                foreach (FileInfo file in files)
                 {
-                    if (ao.Extension.ToLower() == ".jpg" || ao.Extension.ToLower() == ".jpeg" || ao.Extension.ToLower() == ".png")
+                    if (file.Extension.ToLower() == ".jpg" || file.Extension.ToLower() == ".jpeg" || file.Extension.ToLower() == ".png")
                     {
-                        ddlMultiAUSelectSTandThumb.Items.Add(new ListItem(ao.Name, ao.Name));
+                        ddlMultiAUSelectSTandThumb.Items.Add(new ListItem(file.Name, file.Name));
                     }
                 }
             }
@@ -189,14 +187,14 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             if (!IsPostBack)
             {
-                DirectoryInfo biDirectoryInfo = new DirectoryInfo(Server.MapPath(base.ControlPath) + @"\" + "RalbetroIncludes" + @"\" + "placeholders" + @"\");
-                FileInfo[] aui = biDirectoryInfo.GetFiles("*.*");
+                DirectoryInfo directory = new DirectoryInfo(Server.MapPath(base.ControlPath) + @"\" + "RalbetroIncludes" + @"\" + "placeholders" + @"\");
+                FileInfo[] files = directory.GetFiles("*.*");
                 ddlVUEVSelectThumbnail.Items.Clear();
-                foreach (FileInfo ao in aui)
+                foreach (FileInfo file in files)
                 {
-                    if (ao.Extension.ToLower() == ".jpg" || ao.Extension.ToLower() == ".jpeg" || ao.Extension.ToLower() == ".png")
+                    if (file.Extension.ToLower() == ".jpg" || file.Extension.ToLower() == ".jpeg" || file.Extension.ToLower() == ".png")
                     {
-                        ddlVUEVSelectThumbnail.Items.Add(new ListItem(ao.Name, ao.Name));
+                        ddlVUEVSelectThumbnail.Items.Add(new ListItem(file.Name, file.Name));
                     }
                 }
             }

@@ -230,7 +230,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
 
                         FileInfo f = new FileInfo(Server.MapPath(VideoDbPath));
-                        string sizeReadable = "";
+                        string thumbList = "";
                         string thumbPreviewPath = "";
                         string thumbHoverPreviewPath = strThumbnailPath;
 
@@ -242,7 +242,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         int intItemID = DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId, int.Parse(lblSelectedDataKey2.Text), int.Parse(hfMainSelectedCategory.Value), tbFlashTitle.Text, tbFlashDescription.Text, VideoDbPath + "flashWidth=" + tbFlashWidth.Text + "&flashHeight=" + tbFlashHeight.Text, strThumbnailPath, strMediaFlag, "flashWidth=" + tbFlashWidth.Text + "&flashHeight=" + tbFlashHeight.Text, thumbHoverPreviewPath, strFlashThumbnail, strMediaFormat, this.ViewState["ApproveMedia"] as string, "", f.Length, "");
                         
                         //Image Thumbs
-                        ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(lblSelectedDataKey2.Text), intItemID, strThumbnailPath, out sizeReadable, out strThumbnailPath, out thumbPreviewPath);
+                        ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(lblSelectedDataKey2.Text), intItemID, strThumbnailPath, out thumbList, out strThumbnailPath, out thumbPreviewPath);
 
                         DataAcess.UpdateGalleryLastModified(int.Parse(lblSelectedDataKey2.Text), DateTime.UtcNow);
 
