@@ -103,8 +103,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     strFileName = fileNameOnly + counter.ToString() + Extention;
                     counter++;
                 }
-                string f = this.Server.MapPath(thumb);
-                File.Copy(f, this.PortalSettings.HomeDirectoryMapPath.ToString() + StringTable.StringTable.GetString(2394) + this.hfMainSelectedCategory.Value + StringTable.StringTable.GetString(2434) + this.lblSelectedDataKey2.Text + StringTable.StringTable.GetString(2434) + strFileName);
+                File.Copy(this.Server.MapPath(thumb), this.PortalSettings.HomeDirectoryMapPath.ToString() + StringTable.StringTable.GetString(2394) + this.hfMainSelectedCategory.Value + StringTable.StringTable.GetString(2434) + this.lblSelectedDataKey2.Text + StringTable.StringTable.GetString(2434) + strFileName);
                 thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.GetString(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.GetString(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.GetString(2542) + strFileName;
             }
             else if (this.rblWistiaVideoThumbnail.SelectedValue == StringTable.StringTable.GetString(5990))
@@ -129,18 +128,17 @@ namespace LanraVex.Modules.LanraVexGallery
                         strFileName = fileNameOnly + counter.ToString() + Extention;
                         counter++;
                     }
-                    string f = this.Server.MapPath(thumb);
-                    File.Copy(f, this.PortalSettings.HomeDirectoryMapPath.ToString() + StringTable.StringTable.GetString(2394) + this.hfMainSelectedCategory.Value + StringTable.StringTable.GetString(2434) + this.lblSelectedDataKey2.Text + StringTable.StringTable.GetString(2434) + strFileName);
+                    File.Copy(this.Server.MapPath(thumb), this.PortalSettings.HomeDirectoryMapPath.ToString() + StringTable.StringTable.GetString(2394) + this.hfMainSelectedCategory.Value + StringTable.StringTable.GetString(2434) + this.lblSelectedDataKey2.Text + StringTable.StringTable.GetString(2434) + strFileName);
                     thumb = this.PortalSettings.HomeDirectory.ToString() + StringTable.StringTable.GetString(2502) + this.hfMainSelectedCategory.Value + StringTable.StringTable.GetString(2542) + this.lblSelectedDataKey2.Text + StringTable.StringTable.GetString(2542) + strFileName;
                 }
             }
             string WistiaFullCode = StringTable.StringTable.GetString(6666) + theWistiaUploadResult.hashed_id + StringTable.StringTable.GetString(6758) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoHeight.Text) + StringTable.StringTable.GetString(6864) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoWidth.Text) + StringTable.StringTable.GetString(6892) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoWidth.Text) + StringTable.StringTable.GetString(3818) + HttpUtility.HtmlAttributeEncode(this.tbWistiaVideoHeight.Text) + StringTable.StringTable.GetString(7144);
             int intItem = DataAcess.InsertEmbed(base.PortalId, base.ModuleId, base.UserId, Int32.Parse(this.lblSelectedDataKey2.Text), Int32.Parse(this.hfMainSelectedCategory.Value), this.tbWistiaVideoTitle.Text, this.tbWistiaVideoDescription.Text, WistiaFullCode, thumb, StringTable.StringTable.GetString(5704), StringTable.StringTable.GetString(7170) + theWistiaUploadResult.hashed_id, strFileName, embedUrl, StringTable.StringTable.GetString(1358), this.tbWistiaVideoUploadSubstitle.Text);
             DataAcess.UpdateGalleryLastModified(Int32.Parse(this.lblSelectedDataKey2.Text), System.DateTime.UtcNow);
-            string strO = string.Empty;
-            string strT = string.Empty;
-            string strThumb = string.Empty;
-            ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, Int32.Parse(this.lblSelectedDataKey2.Text), intItem, thumb, out strO, out strT, out strThumb);
+            string thumbList = string.Empty;
+            string thumbnailUrl = string.Empty;
+            string previewUrl = string.Empty;
+            ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, Int32.Parse(this.lblSelectedDataKey2.Text), intItem, thumb, out thumbList, out thumbnailUrl, out previewUrl);
             this.lblWistiaUploadMessage.Text = Localization.GetString(StringTable.StringTable.GetString(5734), this.LocalResourceFile);
             this.lblWistiaUploadMessage.CssClass = StringTable.StringTable.GetString(2788);
             return;
@@ -179,12 +177,10 @@ namespace LanraVex.Modules.LanraVexGallery
             if (rblImageUploadType.SelectedValue == StringTable.StringTable.GetString(7318))
             {
                 pnlSingleImageUpload.Visible = true;
-                pnlSingleImageUpload.Visible = true;
                 pnlMultiImageUpload.Visible = false;
             }
             else if (rblImageUploadType.SelectedValue == StringTable.StringTable.GetString(7334))
             {
-                pnlSingleImageUpload.Visible = true;
                 pnlSingleImageUpload.Visible = false;
                 pnlMultiImageUpload.Visible = true;
             }

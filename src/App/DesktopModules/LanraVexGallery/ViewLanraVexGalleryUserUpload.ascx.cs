@@ -114,8 +114,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     string controlType = mpage.Header.Controls[i].GetType().FullName;
                     if (controlType == "System.Web.UI.HtmlControls.HtmlMeta")
                     {
-                        HtmlMeta controlmeta = new HtmlMeta();
-                        controlmeta = (HtmlMeta)mpage.Header.Controls[i];
+                        HtmlMeta controlmeta = (HtmlMeta)mpage.Header.Controls[i];
                         if (controlmeta.Content == "width=device-width")
                         {
                             controlmeta.Content = "width=device-width, initial-scale=1.0, maximum-scale=1.0, user-scalable=yes";
@@ -325,7 +324,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected override void OnPreRender(EventArgs e)
         {
-            var page = new GalleryGeneralSettins();
+            var generalSettings = new GalleryGeneralSettins();
             var mpage = (CDefault)Page;
 
             var fs = new ResourceManager(Page);
@@ -376,58 +375,58 @@ namespace LanraVex.Modules.LanraVexGallery
                 xmlDoc.Load(Server.MapPath(ControlPath + PortalId.ToString() + "EDNGalleryGeneralSettings.xml"));
                 root = xmlDoc.DocumentElement;
 
-                page.jQueryNoConflict = root.SelectSingleNode("jQueryNoConflict").ChildNodes[0].Value.ToString();
+                generalSettings.jQueryNoConflict = root.SelectSingleNode("jQueryNoConflict").ChildNodes[0].Value.ToString();
               
             }
             catch
             {
-                page.jQuery = "False";
-                int sqlMajorVersion, sqlMinorVersion, sqlBuildVersion, sqlRevision;
+                generalSettings.jQuery = "False";
+                int dnnMajorVersion, dnnMinorVersion, dnnBuildVersion, dnnRevision;
 
-                if (Common.General.SafeDNNVersion(out sqlMajorVersion, out sqlMinorVersion, out sqlBuildVersion, out sqlRevision))
+                if (Common.General.SafeDNNVersion(out dnnMajorVersion, out dnnMinorVersion, out dnnBuildVersion, out dnnRevision))
                 {
-                    switch (sqlMajorVersion)
+                    switch (dnnMajorVersion)
                     {
                         case 4:
-                            page.jQuery = "True";
+                            generalSettings.jQuery = "True";
                             break;
                         case 5:  
-                            page.jQuery = "False";
+                            generalSettings.jQuery = "False";
                             break;
                         case 6:
-                            page.jQuery = "False";
+                            generalSettings.jQuery = "False";
                             break;
                         default:
-                            page.jQuery = "False";
+                            generalSettings.jQuery = "False";
                             break;
                     }
                 }
 
 
-                page.jQueryNoConflict = "False";
+                generalSettings.jQueryNoConflict = "False";
 
-                if (Common.General.SafeDNNVersion(out sqlMajorVersion, out sqlMinorVersion, out sqlBuildVersion, out sqlRevision))
+                if (Common.General.SafeDNNVersion(out dnnMajorVersion, out dnnMinorVersion, out dnnBuildVersion, out dnnRevision))
                 {
-                    switch (sqlMajorVersion)
+                    switch (dnnMajorVersion)
                     {
                         case 4:
-                            page.jQueryNoConflict = "True";
+                            generalSettings.jQueryNoConflict = "True";
                             break;
                         case 5:  
-                            page.jQueryNoConflict = "False";
+                            generalSettings.jQueryNoConflict = "False";
                             break;
                         case 6:
-                            page.jQueryNoConflict = "False";
+                            generalSettings.jQueryNoConflict = "False";
                             break;
                         default:
-                            page.jQueryNoConflict = "False";
+                            generalSettings.jQueryNoConflict = "False";
                             break;
 
                     }
                 }
             }
 
-            if (page.jQueryNoConflict == "True")
+            if (generalSettings.jQueryNoConflict == "True")
             {
                 jQuery = ".";
             }
