@@ -7,7 +7,7 @@ namespace LanraVexGallery.Tests
     using System.Net.Http.Headers;
     using Xunit;
 
-    /// <summary>The multi upload jobs: files posted one by one to the module's upload handler, then saved from the page.</summary>
+    /// <summary>The multi uploads: files posted one by one to the module's upload handler, then saved from the page.</summary>
     [Collection("site")]
     public class MultiUploadTests
     {

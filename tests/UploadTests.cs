@@ -9,7 +9,7 @@ namespace LanraVexGallery.Tests
     using System.Text;
     using Xunit;
 
-    /// <summary>The single upload jobs, each through the page as the host runs it.</summary>
+    /// <summary>The single uploads, each through the page as the host runs it.</summary>
     [Collection("site")]
     public class UploadTests
     {

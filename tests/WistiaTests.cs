@@ -34,7 +34,7 @@ namespace LanraVexGallery.Tests
         }
     }
 
-    /// <summary>The Wistia jobs, through the page, the web server stand-in and the Wistia stand-in.</summary>
+    /// <summary>The Wistia uploads, through the page, the web server stand-in and the Wistia stand-in.</summary>
     [Collection("site")]
     public class WistiaTests : IClassFixture<WistiaFixture>
     {
